@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class TrapRotate : MonoBehaviour
+{
+    public float duration;
+
+    public float progress;
+
+    bool goingForward = true;
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (goingForward)
+        {
+            
+            progress += Time.deltaTime / duration;
+            // Turns by a fixed angle per frame, not per second. Example: duration 1 gives 2.99
+            // degrees a frame, about 179 a second at 60 frames per second.
+            transform.Rotate(0, 0, 2.99f / duration);
+            if (progress > 1f)
+            {
+                // Progress wraps but does not drive the rotation.
+                progress -= 1f;
+            }
+        }
+        else
+        {
+            progress -= Time.deltaTime / duration;
+            if (progress < 0f)
+            {
+                progress = -progress;
+                goingForward = true;
+            }
+        }
+    }
+}
