@@ -245,7 +245,7 @@ public class Ball : MonoBehaviour {
         gameObject.SetActive(false);
         
         SpawnBalls.instance.CheckArrowShadowBall().GetComponent<PointSpawn>().SetDefault();
-        SpawnBalls.instance.ResetMapColor();
+        SpawnBalls.instance.ResetMapColor(false,false);
         SpawnBalls.instance.SetMapColor();
     }
 

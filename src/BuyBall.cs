@@ -73,6 +73,8 @@ public class BuyBall : MonoBehaviour {
             CoinManager.instance.txtCoin.text = (PlayerPrefs.GetInt("sumCoin") - coin).ToString();
             PlayerPrefs.SetInt("sumCoin", int.Parse(CoinManager.instance.txtCoin.text));
 
+            // The in-game balls and their skills are refreshed only in the scene at build index 1.
+            if (SceneManager.GetActiveScene().buildIndex == 1) {
             GameManager.instance.SetSkillBalls();
             SpawnBalls.instance.SetDots_Ball();
             // SetIDBall must run before SetImageBall, because the sprite follows proBall. Only
@@ -87,6 +89,7 @@ public class BuyBall : MonoBehaviour {
 
             // This runs after IDBall is saved, since the skill table reads it.
             ResetSkillBall();
+            }
         }
         else {
             // When there are not enough coins, nothing is stored and the coin dialog opens

@@ -1,0 +1,444 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using B = Build;
+
+/// <summary>Scene 0, the main menu, built the way the Unity scene holds it.</summary>
+public static class MenuScene
+{
+    static readonly string[] skins = { "NormalBall", "FireBall", "IceBall", "ThunderBall", "DarkBall", "LightBall", "PlantBall" };
+    static readonly int[] skinPrices = { 0, 2000, 2000, 2000, 5000, 5000, 5000 };
+
+    public static void Build()
+    {
+        GameObject cam = B.Go("Main Camera");
+        cam.tag = "MainCamera";
+        Camera camera = cam.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 960;
+        cam.transform.position = new Vector3(540, 960, -10);
+
+        GameObject ads = B.Go("AdsManager");
+        ads.AddComponent<ShowAds>();
+        ads.AddComponent<GlobalAds>();
+        ads.AddComponent<Bridge>();
+
+        GameObject services = B.Go("Services");
+        services.AddComponent<Services>();
+        services.AddComponent<WEcrossinstall>();
+        services.AddComponent<Tét>();
+
+        GameObject music = B.Go("Music");
+        music.tag = "Music";
+        AudioSource musicSource = music.AddComponent<AudioSource>();
+        musicSource.loop = true;
+        musicSource.Play();
+        music.AddComponent<Music>().isActiveMusic = true;
+
+        GameObject canvas = B.Ui("Canvas");
+        canvas.AddComponent<Canvas>();
+        canvas.transform.position = new Vector3(540, 960, 0);
+        GameMenu gm = canvas.AddComponent<GameMenu>();
+        gm.BG_music = music;
+
+        SoundsManager sounds = B.Go("SoundsManager", canvas).AddComponent<SoundsManager>();
+        B.SetField(sounds, "lstPrefabMusics", new List<GameObject> { MusicPrefab("MenuMusic"), MusicPrefab("GameMusic") });
+        foreach (string s in new[] { "imgMusicOn", "imgMusicOff", "imgSoundOn", "imgSoundOff" })
+            B.SetField(sounds, s, B.Sprite(s));
+        var lstSounds = new List<AudioSource>();
+        foreach (string s in new[] { "Button", "Win", "BallBreak", "BuyCoin", "Hint", "Ball", "Pause", "popUp" })
+            lstSounds.Add(B.Audio(s, sounds.gameObject));
+        B.SetField(sounds, "lstSounds", lstSounds);
+
+        LevelManager lm = B.Go("LevelManager", canvas).AddComponent<LevelManager>();
+        lm.lockSprite = B.Sprite("lock");
+        MissionManager mm = B.Go("MissionManager", canvas).AddComponent<MissionManager>();
+        WaitForDeactive missionWait = mm.gameObject.AddComponent<WaitForDeactive>();
+        missionWait.delay = 0.5f;
+        ShopManager shop = B.Go("ShopManager", canvas).AddComponent<ShopManager>();
+
+        gm.cameraBlur = B.Go("CameraBlur", canvas, false);
+        B.Image("Blur", gm.cameraBlur);
+
+        // Title screen
+        gm.UI_Map = B.Go("UI_Map", canvas);
+        B.Image("Map", gm.UI_Map);
+        gm.UI_Ball = B.Go("UI_Ball", canvas);
+        B.Image("Ball", gm.UI_Ball);
+        gm.UI_Title = B.Go("UI_Title", canvas);
+        AniMainMenu aniMain = gm.UI_Title.AddComponent<AniMainMenu>();
+        aniMain.AnimManiMeunu = Anim("TitleSkeleton", gm.UI_Title);
+        gm.UI_Gamemenu = B.Go("UI_Gamemenu", canvas);
+        gm.Pre_Main = B.Go("Pre_Main", gm.UI_Gamemenu);
+        gm.btngameplay = Btn("LoadGamePlay", gm.Pre_Main, gm.goi1lan, aniMain.tatAnim, gm.LoadGamePlay);
+        Skel("PlaySkeleton", gm.btngameplay).gameObject.AddComponent<CheckInOut>();
+
+        // Level list
+        gm.panel_Level = B.Go("panel_Level", canvas, false);
+        GameObject scroll = B.Go("ScrollViewLevel", gm.panel_Level);
+        lm.scrollRect = scroll.AddComponent<ScrollRect>();
+        ShowInScroll inScroll = scroll.AddComponent<ShowInScroll>();
+        inScroll.top = B.Go("Top", scroll).transform;
+        inScroll.top.localPosition = new Vector3(0, 800, 0);
+        inScroll.bottom = B.Go("Bottom", scroll).transform;
+        inScroll.bottom.localPosition = new Vector3(0, -800, 0);
+        GameObject content = B.Go("Content", B.Go("Viewport", scroll));
+        content.transform.localPosition = new Vector3(0, -700, 0);
+        lm.contentPanel = lm.scrollRect.content = (RectTransform)content.transform;
+        for (int n = 1; n <= 87; n++)
+            inScroll.lstEff.Add(LevelNode(n, content, lm));
+
+        // Bottom bar, on every screen of the menu
+        GameObject bar = B.Go("Bar", canvas);
+        GameObject coin = B.Go("Coin", bar);
+        coin.AddComponent<CoinManager>().txtCoin = B.Text("TxtCoin", coin, "0");
+        gm.Timer = B.Go("Timer", bar);
+        Timer timer = gm.Timer.AddComponent<Timer>();
+        timer.timerText = B.Text("TxtTimer", gm.Timer);
+        lm.aniGift = Skel("GiftSkeleton", gm.Timer);
+        lm.aniGift.gameObject.AddComponent<CheckInOut>();
+
+        // Effects that hide themselves (an engine clip calls WaitForDeactive.Deactive)
+        GameObject effects = B.Go("Effects", canvas);
+        gm.EffCoinVideo = Effect("EffCoinVideo", effects);
+        gm.EffCoinGift = Effect("EffCoinGift", effects);
+
+        // Settings
+        gm.Panel_setting = B.Go("Panel_setting", canvas, false);
+        SettingPanel settingPanel = gm.Panel_setting.AddComponent<SettingPanel>();
+        GameObject setContent = B.Go("Content", gm.Panel_setting);
+        setContent.AddComponent<UIAppear>();
+        B.Image("Blur", gm.Panel_setting);
+        B.Image("Frame", gm.Panel_setting);
+        SpineAnimController settingBg = Anim("SettingSkeleton", setContent);
+        B.SetField(settingPanel, "AnimSetting", settingBg);
+        settingPanel.animSetting = lm.ani = settingBg.GetComponent<SkeletonGraphic>();
+        gm.DisplaySound = B.Go("DisplaySound", setContent);
+        B.SetField(sounds, "btnMusic", OnOff(Btn("btnMusic_Click", gm.DisplaySound, sounds.btnMusic_Click)));
+        B.SetField(sounds, "btnSound", OnOff(Btn("btnSound_Click", gm.DisplaySound, sounds.btnSound_Click)));
+        SpineImageSlots slots = Skel("PauseIcon", gm.DisplaySound).gameObject.AddComponent<SpineImageSlots>();
+        slots.anim = slots.GetComponent<SkeletonGraphic>();
+        slots.lockSlot = "Pause";
+        slots.status = "pause";
+        Notification notification = setContent.AddComponent<Notification>();
+        B.SetField(notification, "imgNotificationOn", B.Sprite("imgNotificationOn"));
+        B.SetField(notification, "imgNotificationOff", B.Sprite("imgNotificationOff"));
+        notification.btn_Notification = OnOff(Btn("btn_NotificationClick", setContent, notification.btn_NotificationClick));
+
+        // Subscription and diamond offers
+        gm.Panel_Diamond = Popup("Panel_Diamond", canvas, out GameObject diamond);
+        Btn("ThoatDiamond", diamond, gm.ThoatDiamond);
+        Btn("TryForFree", diamond, gm.TryForFree);
+        gm.Panel_STsub = Popup("Panel_STsub", canvas, out GameObject sub);
+        Btn("exitSub", sub, gm.exitSub);
+        Btn("thoaSTsub", sub, gm.thoaSTsub);
+        Btn("thoatsettingTryForFree", sub, gm.thoatsettingTryForFree, gm.DisPopup);
+        gm.checkdasub = Popup("checkdasub", canvas, out GameObject hasSub);
+        Btn("btn_yes", hasSub, gm.btn_yes);
+        Btn("ntn_No", hasSub, gm.ntn_No);
+        Btn("vaoSTsub", setContent, gm.vaoSTsub);
+        Btn("thoaSetTing", setContent, settingPanel.tatAnimBG, gm.thoaSetTing, gm.DisPopup);
+
+        // Rate: the prompt (child 0), its pop-up, and the thanks mark (child 3) once rated
+        GameObject rateGo = B.Go("Rate", canvas);
+        Rate rate = rateGo.AddComponent<Rate>();
+        rate.goldStar = B.Sprite("goldStar");
+        rate.grayStar = B.Sprite("grayStar");
+        GameObject prompt = B.Go("btnPreRate", rateGo);
+        B.Skeleton(prompt);
+        rate.AnimRate = prompt.AddComponent<SpineAnimController>();
+        GameObject ratePanel = Popup("RatePanel", rateGo, out GameObject rateFrame);
+        B.Image("Label", rateGo);
+        B.Go("Rated", rateGo, false);
+        for (int i = 1; i <= 5; i++)
+        {
+            int k = i;
+            rate.lstStars.Add(Btn("btnStar_Click " + i, rateFrame, () => rate.btnStar_Click(k)));
+        }
+        Image rateFill = B.Image("Fill", rateFrame);
+        rateFill.fillAmount = 0;
+        rate._Scale = rateFill.gameObject;
+        Btn("btnRate_Click", rateFrame, rate.btnRate_Click);
+        Btn("RateOnStore", rateFrame, rate.RateOnStore, () => Close(ratePanel), gm.DisPopup);
+        Btn("Close", ratePanel, () => Close(ratePanel), gm.DisPopup);
+        OnClick(prompt, rate.AnimClick, gm.btnPreRate, () => Open(ratePanel), gm.ShowPopup);
+        GameObject rateInSetting = Btn("AnimRate", setContent);
+        B.Skeleton(rateInSetting);
+        settingPanel.Animclik = rateInSetting.AddComponent<SpineAnimController>();
+        OnClick(rateInSetting, settingPanel.AnimRate, gm.btnPreRate, () => Open(ratePanel), gm.ShowPopup);
+
+        // Missions
+        gm.popup_Mission = B.Go("PopupMission", canvas, false);
+        GameObject missionFrame = B.Go("Frame", gm.popup_Mission);
+        mm.lstani.Add(Anim("MissionSkeleton", missionFrame));
+        missionWait.targetObject = gm.popup_Mission;
+        Action<int>[] claims = { mm.BtnClamp_Click1, mm.BtnClamp_Click2, mm.BtnClamp_Click3, mm.BtnClamp_Click4,
+            mm.BtnClamp_Click5, mm.BtnClamp_Click6, mm.BtnClamp_Click7, mm.BtnClamp_Click8 };
+        for (int i = 0; i <= 8; i++)
+        {
+            GameObject m = B.Go("Mission" + i, missionFrame, false);
+            m.AddComponent<MissionID>().ID = i;
+            B.Image("Bg", m);
+            mm.lstMission.Add(m);
+            if (i == 0)
+            {
+                B.Text("Text", m, "New missions soon");
+                continue;
+            }
+            Image fill = B.Image("Fill", m);
+            fill.fillAmount = 0;
+            B.SetField(mm, "img" + i, fill);
+            B.Image("Going", m);
+            B.SetField(mm, "M" + i, B.Text("Text", m));
+            B.SetField(mm, "coinM" + i, B.Text("Coin", m));
+            Action<int> claim = claims[i - 1];
+            GameObject claimBtn = Btn("BtnClamp_Click" + i + " 500", m, () => claim(500));
+            claimBtn.SetActive(false);
+            B.SetField(mm, "btn" + i, claimBtn.GetComponent<Button>());
+        }
+        Btn("Back", gm.popup_Mission, mm.Back, mm.animuot, gm.DisPopup, missionWait.DeactiveMission);
+
+        // Gift
+        gm.Panel_Gift = Popup("Panel_Gift", canvas, out GameObject gift);
+        gm.popup_Gift = gift;
+        gm.SpinGift1 = SpineAnimOn(Skel("SpinGift1", gift).gameObject);
+        gm.SpinGift2 = SpineAnimOn(Skel("SpinGift2", gift).gameObject);
+        gm.SpinGift1.AddComponent<CheckInOut>();
+        gm.SpinGift2.AddComponent<CheckInOut>();
+        Btn("WatchVideo 400", gift, () => gm.WatchVideo(400), timer.ResetTimer);
+        Btn("TakeCoinFree 100", gift, () => gm.TakeCoinFree(100), timer.ResetTimer, () => Close(gm.Panel_Gift),
+            () => gm.cameraBlur.SetActive(false));
+
+        // Daily bonus (bonusChild is its claim dialog)
+        gm.bonus_day = Popup("BonusDay", canvas, out GameObject bonusFrame);
+        BonusDays bonus = gm.bonus_day.AddComponent<BonusDays>();
+        bonus.camBlur = gm.cameraBlur;
+        bonus.ball1 = B.Image("Ball1", bonusFrame).gameObject;
+        bonus.ball2 = B.Image("Ball2", bonusFrame).gameObject;
+        lm.animClaim = Anim("ClaimSkeleton", bonusFrame);
+        bonus.dialogBonus = gm.bonusChild = Popup("DialogBonus", gm.bonus_day, out GameObject bonusDialog);
+        bonus.txtBonus = B.Text("TxtBonus", bonusDialog);
+        bonus.txtBonusX4 = B.Text("TxtBonusX4", bonusDialog);
+        UnityAction closeBonus = () =>
+        {
+            Close(bonus.dialogBonus);
+            Close(gm.bonus_day);
+            gm.cameraBlur.SetActive(false);
+            gm.DisPopup();
+        };
+        Btn("TakeGold", bonusDialog, bonus.TakeGold, closeBonus);
+        Btn("TakeGoldx4", bonusDialog, bonus.TakeGoldx4, closeBonus);
+        foreach (int g in new[] { 50, 100, 150, 200, 250, 300, 500 })
+            Btn("RecieveBonus " + g, bonusFrame, () => bonus.RecieveBonus(g), lm.aniclick);
+        Btn("Close", gm.bonus_day, () => Close(gm.bonus_day), () => gm.cameraBlur.SetActive(false), gm.DisPopup);
+
+        // Shop: tabs, the ball / item / coin dialogs
+        GameObject shopPanel = Popup("ShopPanel", canvas, out GameObject shopFrame);
+        gm.panel_Coin = shopFrame;
+        shop.Shop = B.Go("DialogBall", shopFrame);
+        shop.Item = B.Go("DialogItem", shopFrame, false);
+        shop.Coin = B.Go("DialogCoin", shopFrame, false);
+        shop.lstDialog.AddRange(new[] { shop.Shop, shop.Item, shop.Coin });
+        shop.bgSelected = B.Sprite("bgSelected");
+        shop.bgNonSelect = B.Sprite("bgNonSelect");
+        UnityAction[] tabs = { shop.inShop, shop.inItem, shop.inCoin };
+        string[] tabNames = { "inShop", "inItem", "inCoin" };
+        for (int i = 0; i < 3; i++)
+        {
+            string tabName = tabNames[i];
+            GameObject tab = Btn(tabName, shopFrame, tabs[i], () => shop.selectBtn(tabName));
+            tab.transform.localPosition = new Vector3(300 * (i - 1), i == 0 ? -760 : -788, 0);
+            B.Image("Normal", tab).gameObject.SetActive(i != 0);
+            B.Image("Selected", tab).gameObject.SetActive(i == 0);
+            shop.lstButton.Add(tab);
+        }
+        Btn("Close", shopPanel, () => Close(shopPanel), gm.DisPopup);
+        for (int i = 0; i < skins.Length; i++)
+            Skin(i, shop);
+
+        shop.sumShadow = ItemRow("GetShadownball 1", shop.Item, shop.GetShadownball);
+        shop.sumSkipLV = ItemRow("GetSkipLevel 1", shop.Item, shop.GetSkipLevel);
+        shop.sumSkipball = ItemRow("GetSkipBall 1", shop.Item, shop.GetSkipBall);
+        shop.sumHint = ItemRow("GetHint 1", shop.Item, shop.GetHint);
+
+        Btn("GetFreeCoin", shop.Coin, shop.GetFreeCoin);
+        UnityAction[] packs = { shop.BuyCoin1, shop.BuyCoin2, shop.BuyCoin3, shop.BuyCoin4, shop.BuyCoin5, shop.BuyCoin6 };
+        for (int i = 0; i < 6; i++)
+            Btn("BuyCoin" + (i + 1), shop.Coin, packs[i]);
+        shop.EffCoinFree = Effect("EffCoinFree", shop.Coin);
+        shop.EffCoin1 = Effect("EffCoin1", shop.Coin);
+        shop.EffCoin2 = Effect("EffCoin2", shop.Coin);
+        shop.EffCoin3 = Effect("EffCoin3", shop.Coin);
+        shop.EffCoin4 = Effect("EffCoin4", shop.Coin);
+        shop.EffCoin5 = Effect("EffCoin5", shop.Coin);
+        shop.EffCoin6 = Effect("EffCoin6", shop.Coin);
+        shop.EffCoinPanel = Effect("EffCoinPanel", shop.Coin);
+
+        // Not enough coins: the buy-coin dialog
+        shop.dialogBuyCoin = Popup("DialogBuyCoin", canvas, out GameObject buyCoin);
+        shop.animMoreCoin = Skel("MoreCoinSkeleton", buyCoin);
+        SpineAnimOn(shop.animMoreCoin.gameObject);
+        shop.btnBuyCoin = Btn("ShowDialog DialogCoin", buyCoin, () => Open(shopPanel), () => shop.ShowDialog("DialogCoin"),
+            () => shop.selectBtn("inCoin"), () => Close(shop.dialogBuyCoin));
+        DOTweenAnimation punch = shop.btnBuyCoin.AddComponent<DOTweenAnimation>();
+        punch.id = "buyCoin";
+        punch.duration = 0.5f;
+        Btn("Close", shop.dialogBuyCoin, () => Close(shop.dialogBuyCoin));
+
+        // Bar buttons that open the pop-ups
+        GameObject btnSetting = Btn("vao_setting", bar);
+        B.Skeleton(btnSetting);
+        lm.aniSetting = btnSetting.AddComponent<SpineAnimController>();
+        OnClick(btnSetting, () => lm.aniSetting.PlayAnim("click"), gm.vao_setting, lm.goiSetting, gm.ShowPopup);
+        GameObject btnMission = Btn("ClickMission", bar);
+        lm.aniMission = Skel("MissionSkeleton", btnMission);
+        lm.aniMission.gameObject.AddComponent<CheckInOut>();
+        SpineAnim missionClick = SpineAnimOn(lm.aniMission.gameObject).GetComponent<SpineAnim>();
+        mm.notiMission = B.Image("Notice", btnMission).gameObject;
+        mm.notiMission.SetActive(false);
+        OnClick(btnMission, () => missionClick.DelayAnim_Click("click"), () => gm.popup_Mission.SetActive(true), mm.ClickMission);
+        GameObject btnShop = Btn("Shop", bar);
+        lm.aniShop = Skel("ShopSkeleton", btnShop);
+        lm.aniShop.gameObject.AddComponent<CheckInOut>();
+        SpineAnim shopClick = SpineAnimOn(lm.aniShop.gameObject).GetComponent<SpineAnim>();
+        OnClick(btnShop, () => shopClick.DelayAnim_Click("click"), () => Open(shopPanel), shop.inShop, () => shop.selectBtn("inShop"), gm.ShowPopup);
+        Btn("WatchVideo 100", bar, () => gm.WatchVideo(100));
+    }
+
+    static GameObject LevelNode(int n, GameObject content, LevelManager lm)
+    {
+        GameObject node = B.Go("lv" + n, content);
+        node.transform.localPosition = new Vector3(n % 2 == 0 ? 150 : -150, (n - 1) * 180, 0);
+        Image image = node.AddComponent<Image>();
+        image.sprite = B.Sprite("node");
+        image.enabled = false;
+        Button button = node.AddComponent<Button>();
+        button.enabled = false;
+        Level level = node.AddComponent<Level>();
+        B.SetField(level, "levelName", "lv" + n);
+        level.lockSlot = level.lockSlot_1 = "Level BG";
+        level.openLock = level.openLock_1 = "Level BG Pass";
+        level._lock = level._lock_1 = "Level BG UnPass";
+        GameObject inner = B.Go("Node", node);
+        Skel("Skeleton", inner);
+        B.Image("Map", inner).gameObject.SetActive(false);
+        B.Image("Lock", inner).sprite = lm.lockSprite;
+        B.Text("Number", inner, n.ToString());
+        B.Image("Pass", inner).gameObject.SetActive(false);
+        button.onClick.AddListener(level.EffectButtons_Click);
+        button.onClick.AddListener(() => lm.btnLevel_Click(n));
+        return node;
+    }
+
+    /// <summary>A ball skin: the object named after its owned key, with a Button (select) that is
+    /// the parent of bgSelect, the buy and select buttons.</summary>
+    static void Skin(int id, ShopManager shop)
+    {
+        GameObject skin = Btn(skins[id], shop.Shop);
+        skin.GetComponent<Button>().enabled = false;
+        BuyBall ball = skin.AddComponent<BuyBall>();
+        ball.IDBall = id;
+        ball.bgSelect = B.Image("bgSelect", skin).gameObject;
+        B.Image("Ball", skin);
+        int price = skinPrices[id];
+        ball.btnBuy = Btn("GetBall " + price, skin, () => ball.GetBall(price));
+        ball.btnSelect = Btn("SelectBall", skin, ball.SelectBall);
+        B.Image("Selected", ball.btnSelect);
+        if (id == 0)
+            ball.btnBuy.SetActive(false);
+        else
+            ball.btnSelect.SetActive(false);
+        if (id == 5) Btn("Follow", skin, ball.Follow);
+        if (id == 6) Btn("Subscribe", skin, ball.Subscribe);
+        OnClick(skin, ball.SelectBall);
+        shop.lstButtonSelected.Add(ball.btnSelect);
+        shop.lstBGSelected.Add(ball.bgSelect);
+        shop.lstBG.Add(skin);
+    }
+
+    static Text ItemRow(string name, GameObject parent, Action<int> buy)
+    {
+        GameObject row = B.Go(name.Split(' ')[0].Substring(3) + "Row", parent);
+        B.Image("Icon", row);
+        Btn(name, row, () => buy(1));
+        return B.Text("Count", row, "0");
+    }
+
+    static GameObject MusicPrefab(string name)
+    {
+        GameObject go = B.Go(name);
+        go.tag = "Music";
+        go.AddComponent<AudioSource>().loop = true;
+        go.AddComponent<Music>().isActiveMusic = true;
+        return Host.Asset(go);
+    }
+
+    static GameObject Btn(string name, GameObject parent, params UnityAction[] calls)
+    {
+        GameObject go = B.Button(name, parent, null);
+        OnClick(go, calls);
+        return go;
+    }
+
+    static void OnClick(GameObject go, params UnityAction[] calls)
+    {
+        Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+        foreach (UnityAction call in calls)
+            button.onClick.AddListener(call);
+    }
+
+    static GameObject OnOff(GameObject button)
+    {
+        B.Image("On", button);
+        B.Image("Off", button).gameObject.SetActive(false);
+        return button;
+    }
+
+    static SkeletonGraphic Skel(string name, GameObject parent) => B.Skeleton(B.Go(name, parent));
+
+    static SpineAnimController Anim(string name, GameObject parent) => Skel(name, parent).gameObject.AddComponent<SpineAnimController>();
+
+    static GameObject SpineAnimOn(GameObject go)
+    {
+        go.AddComponent<SpineAnim>().anim = go.GetComponent<SkeletonGraphic>();
+        return go;
+    }
+
+    /// <summary>An inactive pop-up with Panel (tweening its Frame) and a UIAppear title.</summary>
+    static GameObject Popup(string name, GameObject parent, out GameObject frame)
+    {
+        GameObject go = B.Go(name, parent, false);
+        go.AddComponent<CanvasGroup>();
+        frame = B.Go("Frame", go);
+        go.AddComponent<Panel>().parent = frame.transform;
+        B.Image("Title", frame).gameObject.AddComponent<UIAppear>();
+        return go;
+    }
+
+    /// <summary>Opens a pop-up with its UIAppear parts (Panel.Close leaves them off).</summary>
+    static void Open(GameObject popup)
+    {
+        popup.SetActive(true);
+        foreach (UIAppear part in popup.transform.GetComponentsInAllChildren<UIAppear>())
+            part.gameObject.SetActive(true);
+    }
+
+    static void Close(GameObject popup) => popup.GetComponent<Panel>().Close();
+
+    /// <summary>An inactive effect; once shown, its engine clip calls WaitForDeactive.Deactive.</summary>
+    static GameObject Effect(string name, GameObject parent)
+    {
+        GameObject go = B.Go(name, parent, false);
+        B.Image("Coins", go);
+        Animation clip = go.AddComponent<Animation>();
+        clip.length = 1;
+        clip.eventFunction = "Deactive";
+        clip.eventTime = 0.9f;
+        go.AddComponent<WaitForDeactive>().delay = 0.1f;
+        return go;
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for Google Mobile Ads' InterstitialAd (not the real SDK): LoadAd answers loaded (or failed on MobileAds.noFill); Show prints and uses it up.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public class InterstitialAd
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        bool loaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            if (MobileAds.noFill)
+            {
+                loaded = false;
+                if (OnAdFailedToLoad != null)
+                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                return;
+            }
+            loaded = true;
+            if (OnAdLoaded != null)
+                OnAdLoaded(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            loaded = false;
+            Host.Print("[ads] interstitial shown");
+        }
+    }
+}
