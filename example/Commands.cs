@@ -88,11 +88,12 @@ public static class Commands
         return true;
     }
 
-    /// <summary>The first active object (hierarchy order) named NAME, or whose path ends with "/NAME".</summary>
+    /// <summary>The first active object (hierarchy order) named NAME, else the first whose path ends with NAME
+    /// (e.g. "FireBall/SelectBall").</summary>
     public static GameObject Find(string name)
     {
         return Active().FirstOrDefault(go => go.name == name)
-            ?? Active().FirstOrDefault(go => Path(go).EndsWith("/" + name, StringComparison.Ordinal));
+            ?? Active().FirstOrDefault(go => ("/" + Path(go)).EndsWith("/" + name, StringComparison.Ordinal));
     }
 
     /// <summary>Active objects, in hierarchy order (roots in creation order, children depth first).</summary>

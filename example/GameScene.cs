@@ -388,7 +388,9 @@ public static class GameScene
         clip.length = 1;
         clip.eventFunction = "Deactive";
         clip.eventTime = 0.9f;
-        go.AddComponent<WaitForDeactive>().delay = 0.1f;
+        WaitForDeactive wait = go.AddComponent<WaitForDeactive>();
+        wait.delay = 0.1f;
+        wait.targetObject = go;
         return go;
     }
 }

@@ -10,7 +10,8 @@ using B = Build;
 /// the same speed, so a ball released 2 s after the one before never meets it, while two quick
 /// releases meet where the approach lines join at E. A rotating trap (started by the first ball on
 /// its istriger) turns half a turn in 121 frames, the time from one release to the next with
-/// "click btnSpawnBall" + "wait 2", so each ball meets it in the same pose as the first one did.</summary>
+/// "click btnSpawnBall" + "wait 2", so each ball meets it in the same pose as the first one did (a
+/// gap of 1 s or 3 s meets the arm). Without that trap any gap from about 1 s wins.</summary>
 public static class Levels
 {
     const float Speed = 1.2f, Approach = 2.6f, Gap = 1f, Piece = 0.2f, Dt = 1f / 60f;
@@ -93,7 +94,7 @@ public static class Levels
             audio.loop = true;
             audio.volume = 0;
             audio.Play();
-            track.AddComponent<Music>();
+            track.AddComponent<Music>().lstAudio.Add(audio.clip);
             sb.lstAudio.Add(track);
 
             sb.lstMapLine.Add(MapLine("Line" + k, lines, spawn, Entry, n % 3));

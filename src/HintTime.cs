@@ -11,6 +11,7 @@ public class HintTime : MonoBehaviour
     public float delay;
     Vector3 startPos;
     SplineWalker walker;
+    float time;
 
     void Awake()
     {
@@ -21,8 +22,9 @@ public class HintTime : MonoBehaviour
     void Update()
     {
         SplineWalker first = SpawnBalls.instance.lstHintBalls[0].GetComponent<SplineWalker>();
-        // The first ball's time on its path is its progress times its duration.
-        if (!walker.enabled && first.enabled && first.progress * first.duration >= delay)
+        // Time since the first ball left; it starts again each time the show does.
+        time = first.enabled ? time + Time.deltaTime : 0;
+        if (!walker.enabled && first.enabled && time >= delay)
         {
             GetComponent<Ball>().lstEffectBall[8].SetActive(true);
             transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);

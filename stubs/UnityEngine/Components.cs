@@ -1,5 +1,4 @@
-// Stand-in for Unity's Camera, audio, renderers, assets, Canvas/CanvasGroup and the Animation clip (not the real engine):
-// what a screen or sound card would show is kept as state only.
+// Stand-in for Unity's Camera, audio, renderers, assets, Canvas, CanvasGroup and Animation clip (not the real engine): state only, nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 

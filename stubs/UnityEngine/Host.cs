@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's player loop (not the real engine): the host (the example, the tests) registers scenes and
-// resources, runs frames, gives input and reads the log; the loop sends the script messages as Unity does.
+// Stand-in for the Unity engine's player loop (not the real engine): the host registers scenes and resources, runs frames, gives input and reads the log.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// Stand-in for Unity's 2D physics (not the real engine): circle and box colliders, Rigidbody2D moved by gravity and
-// velocity, and OnTriggerEnter2D when two colliders begin to overlap.
+// Stand-in for Unity's 2D physics (not the real engine): circle and box colliders, Rigidbody2D gravity and velocity, OnTriggerEnter2D on overlap.
 using System.Collections.Generic;
 using System.Linq;
 

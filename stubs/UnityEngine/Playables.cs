@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.Playables, UnityEngine.Timeline and UnityEngine.SocialPlatforms (not the real engine):
-// the types a timeline clip script is made of; nothing plays.
+// Stand-in for Unity's UnityEngine.Playables, UnityEngine.Timeline and UnityEngine.SocialPlatforms (not the real engine): the types only, nothing plays.
 using System;
 
 namespace UnityEngine.Playables

@@ -1,5 +1,4 @@
-// Stand-in for Unity's PlayerPrefs and JsonUtility (not the real engine): prefs in a JSON file (or in memory for tests),
-// JSON of a class's serialized fields.
+// Stand-in for Unity's PlayerPrefs and JsonUtility (not the real engine): prefs in a JSON file (in memory for tests), JSON of serialized fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;

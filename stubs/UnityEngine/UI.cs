@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI (Text, Image, Button, ScrollRect) and UnityEngine.Events (UnityEvent, UnityAction)
-// (not the real engine): state only, nothing is drawn; a Button's onClick is invoked by the host.
+// Stand-in for Unity's UnityEngine.UI and UnityEngine.Events (not the real engine): Text, Image, Button, ScrollRect as state; UnityEvent listeners.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events

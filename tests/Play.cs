@@ -1,0 +1,61 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Starts the example's own scenes with PlayerPrefs in memory and drives them with its commands.
+/// </summary>
+public static class Play
+{
+    /// <summary>A fresh start: the game's statics as on a new launch, scene 0 loaded and awake.</summary>
+    public static void Menu()
+    {
+        GameManager._level = 0;
+        GameManager.isClick_ShadowBall = false;
+        GameManager.isMoveMain = false;
+        SpawnBalls.isClick = true;
+        SpawnBalls.countFail = 0;
+        HintTime.end = false;
+        EventAnimation.isEventWin = false;
+        GoogleMobileAds.Api.MobileAds.noFill = false;
+        Store.StoreService.answerPaid = false;
+        Scenes.Start(true);
+    }
+
+    /// <summary>Level n of the game scene, reached from the menu as a player does (tutorials done unless set).</summary>
+    public static void Level(int n, int tutorial = 2)
+    {
+        Menu();
+        PlayerPrefs.SetInt("Tutorial", tutorial);
+        GameManager._level = n;
+        SceneManager.LoadScene(1);
+        Host.Frame();
+        Host.Frame();
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Commands.Run(command);
+        }
+    }
+
+    public static GameObject Find(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    public static string Text(string name)
+    {
+        return Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    public static int Coins => PlayerPrefs.GetInt("sumCoin");
+
+    public static void NoErrors()
+    {
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+    }
+}
