@@ -42,9 +42,10 @@ public static class Play
         }
     }
 
+    /// <summary>The active object named name, or whose path ends with "/" + name, as `click` finds it.</summary>
     public static GameObject Find(string name)
     {
-        return GameObject.Find(name);
+        return Commands.Find(name);
     }
 
     public static string Text(string name)
