@@ -15,4 +15,44 @@ public class RulesTests
         Assert.Equal(3 * (p1 - p0), Bezier.GetFirstDerivative(p0, p1, p2, p3, 0f));
         Assert.Equal(3 * (p3 - p2), Bezier.GetFirstDerivative(p0, p1, p2, p3, 1f));
     }
+
+    static FrequencyArray<string> Weighted(params (string value, float weight)[] elements)
+    {
+        var list = new FrequencyArray<string>.Element[elements.Length];
+        for (int i = 0; i < list.Length; i++)
+            list[i] = new FrequencyArray<string>.Element { Value = elements[i].value, Frequency = elements[i].weight };
+        return new FrequencyArray<string>(list);
+    }
+
+    [Fact]
+    public void C3_FrequencyArrayPicksInProportionToWeightsAndTetRuns()
+    {
+        Random.InitState(1);
+        FrequencyArray<string> picks = Weighted(("a", 1), ("b", 2), ("c", 1));
+        var counts = new System.Collections.Generic.Dictionary<string, int> { ["a"] = 0, ["b"] = 0, ["c"] = 0 };
+        for (int i = 0; i < 8000; i++) counts[picks.GetRandomValue()]++;
+        Assert.InRange(counts["a"], 1800, 2200);
+        Assert.InRange(counts["b"], 3800, 4200);
+        Assert.InRange(counts["c"], 1800, 2200);
+
+        Host.Reset(true);
+        new GameObject("Services").AddComponent<Tét>();
+        Host.Frame();
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void FrequencyArrayDrawOnEitherEndOrABoundAndEmptyList()
+    {
+        FrequencyArray<string> picks = Weighted(("a", 1), ("b", 1));
+        // seeds whose first Random.Range(0f, 2f) is exactly 0, 1 (the bound between a and b) and 2
+        foreach ((int seed, float draw, string value) in new[] { (7416653, 0f, "a"), (7914840, 1f, "a"), (24917099, 2f, "b") })
+        {
+            Random.InitState(seed);
+            Assert.Equal(draw, Random.Range(0f, 2f));
+            Random.InitState(seed);
+            Assert.Equal(value, picks.GetRandomValue());
+        }
+        Assert.Null(Weighted().GetRandomValue());
+    }
 }
