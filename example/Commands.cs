@@ -60,21 +60,20 @@ public static class Commands
             return;
         }
         Vector3 p = go.transform.position;
-        Tap(Camera.main != null ? Camera.main.WorldToScreenPoint(p) : p, () =>
+        Button button = go.GetComponent<Button>();
+        bool pressed = button != null && button.enabled;
+        Tap(Camera.main != null ? Camera.main.WorldToScreenPoint(p) : p);
+        // As in Unity, the button clicks on release, after the frame of the press, when enabled for both.
+        if (pressed && button.enabled)
         {
-            Button button = go.GetComponent<Button>();
-            if (button != null && button.enabled)
-            {
-                Host.Try(button.onClick.Invoke, "click " + name);
-            }
-        });
+            Host.Try(button.onClick.Invoke, "click " + name);
+        }
     }
 
-    static void Tap(Vector3 screen, Action before = null)
+    static void Tap(Vector3 screen)
     {
         Host.mouseDown = true;
         Host.mousePosition = screen;
-        before?.Invoke();
         Host.Frame();
     }
 

@@ -89,7 +89,7 @@ public class MenuTests
     public void M2_Play()
     {
         Play.Menu();
-        Play.Do("click ThoatDiamond", "click LoadGamePlay");
+        Play.Do("click ThoatDiamond", "click LoadGamePlay", "wait 0.1");
         Assert.Equal(1, Scene);
         Assert.Equal(1, GameManager._level);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
@@ -277,18 +277,18 @@ public class MenuTests
         PlayerPrefs.SetInt("Tutorial", 1);
         Play.Do("click ThoatDiamond");
         Away(700);
-        Play.Do("click LoadGamePlay", "click WatchVideo 400");
+        Play.Do("click LoadGamePlay", "click WatchVideo 400", "wait 0.1");
         Assert.Equal(400, Play.Coins);
         Assert.True(On("EffCoinGift"));
         Assert.Equal("out", Anim("SpinGift1"));
         Play.Do("wait 0.6");
         Assert.False(On("Panel_Gift"));
-        Play.Do("click WatchVideo 100");
+        Play.Do("click WatchVideo 100", "wait 0.1");
         Assert.Equal(500, Play.Coins);
         Assert.True(On("EffCoinVideo"));
-        Play.Do("click RecieveBonus 50", "click TakeGoldx4");
+        Play.Do("click RecieveBonus 50", "click TakeGoldx4", "wait 0.1");
         Assert.Equal(700, Play.Coins);
-        Play.Do("click Shop", "click inCoin", "click GetFreeCoin");
+        Play.Do("click Shop", "click inCoin", "click GetFreeCoin", "wait 0.1");
         Assert.Equal(1200, Play.Coins);
         Assert.True(On("EffCoinFree"));
         Assert.Equal(4, Lines("[ads] rewarded video shown"));
@@ -302,13 +302,13 @@ public class MenuTests
     {
         Play.Menu();
         GoogleMobileAds.Api.MobileAds.noFill = true;
-        Play.Do("click ThoatDiamond", "click Shop", "click inCoin", "click GetFreeCoin");
+        Play.Do("click ThoatDiamond", "click Shop", "click inCoin", "click GetFreeCoin", "wait 0.1");
         Assert.Equal(500, Play.Coins);
-        Play.Do("click GetFreeCoin");
+        Play.Do("click GetFreeCoin", "wait 0.1");
         Assert.Equal(1000, Play.Coins);
         Assert.Equal(new[] { "[ads] rewarded video shown", "[ads] ironSource rewarded video shown" }, Ads().Skip(2));
         GoogleMobileAds.Api.MobileAds.noFill = false;
-        Play.Do("click GetFreeCoin", "click GetFreeCoin");
+        Play.Do("click GetFreeCoin", "wait 0.1", "click GetFreeCoin", "wait 0.1");
         Assert.Equal(2000, Play.Coins);
         Assert.Equal(new[] { "[ads] ironSource rewarded video shown", "[ads] rewarded video shown" }, Ads().Skip(4));
         Play.NoErrors();
@@ -330,7 +330,7 @@ public class MenuTests
         for (int i = 1; i <= 6; i++)
         {
             int before = Play.Coins;
-            Play.Do("click BuyCoin" + i);
+            Play.Do("click BuyCoin" + i, "wait 0.1");
             Assert.Equal(before + amounts[i - 1], Play.Coins);
             Assert.True(On("EffCoin" + i));
         }
@@ -359,9 +359,9 @@ public class MenuTests
     {
         Play.Menu();
         PlayerPrefs.SetInt("Tutorial", 1);
-        Play.Do("click ThoatDiamond");
-        Assert.Equal("00:09:59", Play.Text("TxtTimer"));
-        Away(598);
+        Play.Do("click ThoatDiamond", "wait 10");
+        Assert.Equal("00:09:49", Play.Text("TxtTimer"));
+        Away(588);
         Assert.InRange(Gift.timer, 0f, 2f);
         Play.Do("wait 2.1");
         Assert.Equal("00:00:00", Play.Text("TxtTimer"));

@@ -166,7 +166,7 @@ public class PartsTests
 
         Play.Menu();
         PlayerPrefs.SetInt("Tutorial", 2);
-        Play.Do("click LoadGamePlay", "click lv1");
+        Play.Do("click LoadGamePlay", "wait 0.1", "click lv1");
         Assert.Equal("click", Current(Play.Find("lv1").transform.GetChild(0).GetChild(0).GetComponent<SkeletonGraphic>()));
         Play.NoErrors();
     }
