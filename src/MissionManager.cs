@@ -76,7 +76,7 @@ public class MissionManager : MonoBehaviour
         // restart because these writes are skipped once a record is present.
         if (!PlayerPrefs.HasKey("SumM1"))
         {
-            SaveMission("SumM1", 25, 0);
+            SaveMission("SumM1", 20, 0);
         }
         if (!PlayerPrefs.HasKey("SumM2"))
         {

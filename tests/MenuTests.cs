@@ -33,7 +33,7 @@ public class MenuTests
     {
         Play.Do("quit");
         Back(away);
-        string file = Path.Combine(Path.GetTempPath(), "menutests-prefs.json");
+        string file = Path.Combine(AppContext.BaseDirectory, "relaunch-prefs.json");
         var json = new StringBuilder("{");
         foreach (var p in PlayerPrefs.Entries)
             json.Append(json.Length > 1 ? "," : "").Append('"').Append(p.Key).Append("\":").Append(p.Value switch
@@ -407,7 +407,7 @@ public class MenuTests
         Assert.False(On("Mission1"));
         Assert.Equal("in", Anim("Frame/MissionSkeleton"));
         Play.Do("wait 0.1");
-        Assert.Equal(new[] { "0/25", "0/120", "7/7" }, new[] { 1, 2, 3 }.Select(i => Play.Text("Mission" + i + "/Text")));
+        Assert.Equal(new[] { "0/20", "0/120", "7/7" }, new[] { 1, 2, 3 }.Select(i => Play.Text("Mission" + i + "/Text")));
         Assert.Equal(1f, Play.Find("Mission3/Fill").GetComponent<Image>().fillAmount);
         Assert.False(On("Mission4") || On("Mission3/Going") || On("BtnClamp_Click1 500"));
         Play.Do("click BtnClamp_Click3 500");
