@@ -88,8 +88,6 @@ namespace Spine
         public int TrackIndex { get; }
         public Animation Animation { get; }
         public bool Loop { get; set; }
-        /// <summary>Seconds since the animation was set (a non-looping one stays on its last frame past its duration).</summary>
-        public float TrackTime { get { return (float)time; } }
     }
 
     public class Animation

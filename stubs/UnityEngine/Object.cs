@@ -24,7 +24,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object other ? this == other : o == null && !this;
         public override int GetHashCode() => uid.GetHashCode();
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static void Destroy(Object obj) => Host.Destroy(obj);
         public static void DontDestroyOnLoad(Object target)
@@ -34,9 +33,7 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Serial.Instantiate(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serial.Instantiate(original, parent, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Serial.Instantiate(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Serial.Instantiate(original, parent, true, position, rotation);
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
         // Active scene objects only (no assets); typeof(GameObject) gives the GameObjects themselves.
@@ -65,7 +62,6 @@ namespace UnityEngine
         internal bool active = true, asset, kept, passed, inPending, dying;
         string objectTag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name)
         {
             foreach (var t in components) AddComponent(t);
@@ -98,11 +94,6 @@ namespace UnityEngine
         {
             foreach (var c in components) if (c is T t) return t;
             return default;
-        }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -164,7 +155,6 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
     }
 
     public class Behaviour : Component

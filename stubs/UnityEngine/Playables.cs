@@ -5,7 +5,6 @@ namespace UnityEngine.Playables
 {
     public struct PlayableGraph
     {
-        public static PlayableGraph Create() => new PlayableGraph();
     }
 
     public interface IPlayableBehaviour { }
@@ -15,7 +14,6 @@ namespace UnityEngine.Playables
     public struct Playable
     {
         internal object behaviour;
-        public static Playable Null => default;
     }
 
     public struct ScriptPlayable<T> where T : class, IPlayableBehaviour, new()
@@ -40,11 +38,10 @@ namespace UnityEngine.Playables
 namespace UnityEngine.Timeline
 {
     [Flags]
-    public enum ClipCaps { None = 0, Looping = 1, Extrapolation = 2, ClipIn = 4, SpeedMultiplier = 8, Blending = 16, All = 31 }
+    public enum ClipCaps { None = 0 }
 
     public interface ITimelineClipAsset
     {
-        ClipCaps clipCaps { get; }
     }
 }
 

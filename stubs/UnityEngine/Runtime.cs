@@ -9,7 +9,6 @@ namespace UnityEngine
         static float scale = 1;
 
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledD;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
@@ -37,10 +36,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
     // What the host set for this frame (Host.mouseDown, Host.mousePosition, Host.keyDown).
@@ -57,7 +53,7 @@ namespace UnityEngine
         public static int height => Host.screenHeight;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -70,8 +66,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Host.Print("[log] " + Text(message));
         public static void LogWarning(object message) => Host.Print("[warning] " + Text(message));
-        public static void LogError(object message) => Host.Print("[error] " + Text(message));
-        public static void LogException(Exception exception) => Host.Error(exception, "Debug.LogException");
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 

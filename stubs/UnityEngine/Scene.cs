@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (not the real engine): build indexes registered by the host, loads at the end of the frame.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -45,7 +44,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle); }
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 f = worldPosition - position;
@@ -62,7 +60,6 @@ namespace UnityEngine
         }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentTr)) return;

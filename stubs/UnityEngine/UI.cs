@@ -11,8 +11,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
             foreach (var call in calls.ToArray()) call();
@@ -51,7 +49,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
     }
 
     public class Button : Selectable
