@@ -6,13 +6,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using B = Build;
+using static Build;
 
 /// <summary>Scene 0, the main menu, built the way the Unity scene holds it.</summary>
 public static class MenuScene
 {
-    static readonly string[] skins = { "NormalBall", "FireBall", "IceBall", "ThunderBall", "DarkBall", "LightBall", "PlantBall" };
-    static readonly int[] skinPrices = { 0, 2000, 2000, 2000, 5000, 5000, 5000 };
-
     public static void Build()
     {
         GameObject cam = B.Go("Main Camera");
@@ -45,14 +43,7 @@ public static class MenuScene
         GameMenu gm = canvas.AddComponent<GameMenu>();
         gm.BG_music = music;
 
-        SoundsManager sounds = B.Go("SoundsManager", canvas).AddComponent<SoundsManager>();
-        B.SetField(sounds, "lstPrefabMusics", new List<GameObject> { MusicPrefab("MenuMusic"), MusicPrefab("GameMusic") });
-        foreach (string s in new[] { "imgMusicOn", "imgMusicOff", "imgSoundOn", "imgSoundOff" })
-            B.SetField(sounds, s, B.Sprite(s));
-        var lstSounds = new List<AudioSource>();
-        foreach (string s in new[] { "Button", "Win", "BallBreak", "BuyCoin", "Hint", "Ball", "Pause", "popUp" })
-            lstSounds.Add(B.Audio(s, sounds.gameObject));
-        B.SetField(sounds, "lstSounds", lstSounds);
+        SoundsManager sounds = Sounds(canvas);
 
         LevelManager lm = B.Go("LevelManager", canvas).AddComponent<LevelManager>();
         lm.lockSprite = B.Sprite("lock");
@@ -237,57 +228,10 @@ public static class MenuScene
         Btn("Close", gm.bonus_day, () => Close(gm.bonus_day), () => gm.cameraBlur.SetActive(false), gm.DisPopup);
 
         // Shop: tabs, the ball / item / coin dialogs
-        GameObject shopPanel = Popup("ShopPanel", canvas, out GameObject shopFrame);
+        GameObject shopPanel = ShopPanel(shop, canvas, 0, out GameObject shopFrame);
         gm.panel_Coin = shopFrame;
-        shop.Shop = B.Go("DialogBall", shopFrame);
-        shop.Item = B.Go("DialogItem", shopFrame, false);
-        shop.Coin = B.Go("DialogCoin", shopFrame, false);
-        shop.lstDialog.AddRange(new[] { shop.Shop, shop.Item, shop.Coin });
-        shop.bgSelected = B.Sprite("bgSelected");
-        shop.bgNonSelect = B.Sprite("bgNonSelect");
-        UnityAction[] tabs = { shop.inShop, shop.inItem, shop.inCoin };
-        string[] tabNames = { "inShop", "inItem", "inCoin" };
-        for (int i = 0; i < 3; i++)
-        {
-            string tabName = tabNames[i];
-            GameObject tab = Btn(tabName, shopFrame, tabs[i], () => shop.selectBtn(tabName));
-            tab.transform.localPosition = new Vector3(300 * (i - 1), i == 0 ? -760 : -788, 0);
-            B.Image("Normal", tab).gameObject.SetActive(i != 0);
-            B.Image("Selected", tab).gameObject.SetActive(i == 0);
-            shop.lstButton.Add(tab);
-        }
         Btn("Close", shopPanel, () => Close(shopPanel), gm.DisPopup);
-        for (int i = 0; i < skins.Length; i++)
-            Skin(i, shop);
 
-        shop.sumShadow = ItemRow("GetShadownball 1", shop.Item, shop.GetShadownball);
-        shop.sumSkipLV = ItemRow("GetSkipLevel 1", shop.Item, shop.GetSkipLevel);
-        shop.sumSkipball = ItemRow("GetSkipBall 1", shop.Item, shop.GetSkipBall);
-        shop.sumHint = ItemRow("GetHint 1", shop.Item, shop.GetHint);
-
-        Btn("GetFreeCoin", shop.Coin, shop.GetFreeCoin);
-        UnityAction[] packs = { shop.BuyCoin1, shop.BuyCoin2, shop.BuyCoin3, shop.BuyCoin4, shop.BuyCoin5, shop.BuyCoin6 };
-        for (int i = 0; i < 6; i++)
-            Btn("BuyCoin" + (i + 1), shop.Coin, packs[i]);
-        shop.EffCoinFree = Effect("EffCoinFree", shop.Coin);
-        shop.EffCoin1 = Effect("EffCoin1", shop.Coin);
-        shop.EffCoin2 = Effect("EffCoin2", shop.Coin);
-        shop.EffCoin3 = Effect("EffCoin3", shop.Coin);
-        shop.EffCoin4 = Effect("EffCoin4", shop.Coin);
-        shop.EffCoin5 = Effect("EffCoin5", shop.Coin);
-        shop.EffCoin6 = Effect("EffCoin6", shop.Coin);
-        shop.EffCoinPanel = Effect("EffCoinPanel", shop.Coin);
-
-        // Not enough coins: the buy-coin dialog
-        shop.dialogBuyCoin = Popup("DialogBuyCoin", canvas, out GameObject buyCoin);
-        shop.animMoreCoin = Skel("MoreCoinSkeleton", buyCoin);
-        SpineAnimOn(shop.animMoreCoin.gameObject);
-        shop.btnBuyCoin = Btn("ShowDialog DialogCoin", buyCoin, () => Open(shopPanel), () => shop.ShowDialog("DialogCoin"),
-            () => shop.selectBtn("inCoin"), () => Close(shop.dialogBuyCoin));
-        DOTweenAnimation punch = shop.btnBuyCoin.AddComponent<DOTweenAnimation>();
-        punch.id = "buyCoin";
-        punch.duration = 0.5f;
-        Btn("Close", shop.dialogBuyCoin, () => Close(shop.dialogBuyCoin));
 
         // Bar buttons that open the pop-ups
         GameObject btnSetting = Btn("vao_setting", bar);
@@ -334,111 +278,5 @@ public static class MenuScene
         return node;
     }
 
-    /// <summary>A ball skin: the object named after its owned key, with a Button (select) that is
-    /// the parent of bgSelect, the buy and select buttons.</summary>
-    static void Skin(int id, ShopManager shop)
-    {
-        GameObject skin = Btn(skins[id], shop.Shop);
-        skin.GetComponent<Button>().enabled = false;
-        BuyBall ball = skin.AddComponent<BuyBall>();
-        ball.IDBall = id;
-        ball.bgSelect = B.Image("bgSelect", skin).gameObject;
-        B.Image("Ball", skin);
-        int price = skinPrices[id];
-        ball.btnBuy = Btn("GetBall " + price, skin, () => ball.GetBall(price));
-        ball.btnSelect = Btn("SelectBall", skin, ball.SelectBall);
-        B.Image("Selected", ball.btnSelect);
-        if (id == 0)
-            ball.btnBuy.SetActive(false);
-        else
-            ball.btnSelect.SetActive(false);
-        if (id == 5) Btn("Follow", skin, ball.Follow);
-        if (id == 6) Btn("Subscribe", skin, ball.Subscribe);
-        OnClick(skin, ball.SelectBall);
-        shop.lstButtonSelected.Add(ball.btnSelect);
-        shop.lstBGSelected.Add(ball.bgSelect);
-        shop.lstBG.Add(skin);
-    }
-
-    static Text ItemRow(string name, GameObject parent, Action<int> buy)
-    {
-        GameObject row = B.Go(name.Split(' ')[0].Substring(3) + "Row", parent);
-        B.Image("Icon", row);
-        Btn(name, row, () => buy(1));
-        return B.Text("Count", row, "0");
-    }
-
-    static GameObject MusicPrefab(string name)
-    {
-        GameObject go = B.Go(name);
-        go.tag = "Music";
-        go.AddComponent<AudioSource>().loop = true;
-        go.AddComponent<Music>().isActiveMusic = true;
-        return Host.Asset(go);
-    }
-
-    static GameObject Btn(string name, GameObject parent, params UnityAction[] calls)
-    {
-        GameObject go = B.Button(name, parent, null);
-        OnClick(go, calls);
-        return go;
-    }
-
-    static void OnClick(GameObject go, params UnityAction[] calls)
-    {
-        Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-        foreach (UnityAction call in calls)
-            button.onClick.AddListener(call);
-    }
-
-    static GameObject OnOff(GameObject button)
-    {
-        B.Image("On", button);
-        B.Image("Off", button).gameObject.SetActive(false);
-        return button;
-    }
-
-    static SkeletonGraphic Skel(string name, GameObject parent) => B.Skeleton(B.Go(name, parent));
-
     static SpineAnimController Anim(string name, GameObject parent) => Skel(name, parent).gameObject.AddComponent<SpineAnimController>();
-
-    static GameObject SpineAnimOn(GameObject go)
-    {
-        go.AddComponent<SpineAnim>().anim = go.GetComponent<SkeletonGraphic>();
-        return go;
-    }
-
-    /// <summary>An inactive pop-up with Panel (tweening its Frame) and a UIAppear title.</summary>
-    static GameObject Popup(string name, GameObject parent, out GameObject frame)
-    {
-        GameObject go = B.Go(name, parent, false);
-        go.AddComponent<CanvasGroup>();
-        frame = B.Go("Frame", go);
-        go.AddComponent<Panel>().parent = frame.transform;
-        B.Image("Title", frame).gameObject.AddComponent<UIAppear>();
-        return go;
-    }
-
-    /// <summary>Opens a pop-up with its UIAppear parts (Panel.Close leaves them off).</summary>
-    static void Open(GameObject popup)
-    {
-        popup.SetActive(true);
-        foreach (UIAppear part in popup.transform.GetComponentsInAllChildren<UIAppear>())
-            part.gameObject.SetActive(true);
-    }
-
-    static void Close(GameObject popup) => popup.GetComponent<Panel>().Close();
-
-    /// <summary>An inactive effect; once shown, its engine clip calls WaitForDeactive.Deactive.</summary>
-    static GameObject Effect(string name, GameObject parent)
-    {
-        GameObject go = B.Go(name, parent, false);
-        B.Image("Coins", go);
-        Animation clip = go.AddComponent<Animation>();
-        clip.length = 1;
-        clip.eventFunction = "Deactive";
-        clip.eventTime = 0.9f;
-        go.AddComponent<WaitForDeactive>().delay = 0.1f;
-        return go;
-    }
 }
