@@ -17,16 +17,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (MobileAds.noFill)
-            {
-                loaded = false;
-                if (OnAdFailedToLoad != null)
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                return;
-            }
-            loaded = true;
-            if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
+            loaded = MobileAds.Load(this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded()

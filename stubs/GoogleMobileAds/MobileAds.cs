@@ -1,4 +1,6 @@
 // Stand-in for Google Mobile Ads' GoogleMobileAds.Api.MobileAds (not the real SDK; no ads are fetched): setup calls, and the tests' no-fill switch.
+using System;
+
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
@@ -12,6 +14,18 @@ namespace GoogleMobileAds.Api
 
         public static void SetiOSAppPauseOnBackground(bool pause)
         {
+        }
+
+        // An ad's load: it answers loaded, or failed when there is no fill; true when loaded.
+        internal static bool Load(object ad, EventHandler<EventArgs> onLoaded, EventHandler<AdFailedToLoadEventArgs> onFailed)
+        {
+            if (noFill)
+            {
+                onFailed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                return false;
+            }
+            onLoaded?.Invoke(ad, EventArgs.Empty);
+            return true;
         }
     }
 }

@@ -35,16 +35,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            if (MobileAds.noFill)
-            {
-                loaded = false;
-                if (OnAdFailedToLoad != null)
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                return;
-            }
-            loaded = true;
-            if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
+            loaded = MobileAds.Load(this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded()
