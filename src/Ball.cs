@@ -233,6 +233,7 @@ public class Ball : MonoBehaviour {
 
         SpawnBalls.instance.ResetShadowBall();
         SpawnBalls.instance.index--;
+        GameManager.instance.btnSpawnBalls.SetActive(true);
 
         SetImageBall();
 

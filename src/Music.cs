@@ -13,6 +13,9 @@ public class Music : MonoBehaviour {
 	}
 
 	void Update () {
+		if (destroy) {
+			Destroy(gameObject);
+		}
 		// Only an object named exactly "Music" is driven here, every frame, so this overrides
 		// whatever volume ActiveMusic set.
 		if (name == "Music")

@@ -65,6 +65,7 @@ public class SpawnBalls : MonoBehaviour
     {
         instance = this;
         isDead = false;
+        isClick = true;
     }
     private void Start()
     {
@@ -412,15 +413,15 @@ public class SpawnBalls : MonoBehaviour
         Camera.main.GetComponent<CameraManager>().shakeAmount = 1.5f;
         Camera.main.GetComponent<CameraManager>().VibrateForTime(0.5f);
         GameManager.instance.lstGroupItems.ForEach(a => { a.transform.GetChild(0).GetComponent<Button>().enabled = false; });
-        TimesLevelFailed();
         StartCoroutine(Delay_Lose());
         GameManager.instance.lstrButton_SE_RE.ForEach(s => { s.enabled = false; });
-        // isLose makes the fail counter go up only once per life, even if Die is called again. The
-        // mission counter above is still updated on every call.
+        // isLose makes the fail counter and the failed-levels mission go up only once per life,
+        // even if Die is called again.
         if (isLose == false)
         {
             isLose = true;
             countFail++;
+            TimesLevelFailed();
         }
         GameManager.instance.lstGroupItems.ForEach(s => { s.GetComponent<ItemsInGame>().GuideUseItems_1(false, true, 1); });
         GameManager.instance.lstGroupItems.ForEach(s => { s.GetComponent<ItemsInGame>().GuideUseItems_2(false); });
@@ -464,7 +465,7 @@ public class SpawnBalls : MonoBehaviour
     /// </summary>
     public void ShadowBall()
     {
-        if (index < lstBall.Count)
+        if (index < lstBall.Count - 1)
         {
             if (index == -1)
             {
@@ -502,7 +503,7 @@ public class SpawnBalls : MonoBehaviour
     /// </summary>
     public void SkipBall()
     {
-        if (index < lstBall.Count)
+        if (index < lstBall.Count - 1)
         {
             if (numArrow < lstPointSpawn.Count - 1)
             {
@@ -916,7 +917,7 @@ public class SpawnBalls : MonoBehaviour
         PlayerPrefs.SetInt("countSumM3", countSumM3);
     }
     /// <summary>
-    /// Counts failed levels, once for each Die call. Targets are 5, 10 and 15.
+    /// Counts failed levels, once per lost level. Targets are 5, 10 and 15.
     /// </summary>
     private void TimesLevelFailed()
     {

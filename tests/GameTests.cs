@@ -116,6 +116,12 @@ public class GameTests
         Assert.True(On("DialogLose"));
         Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
         Play.NoErrors();
+
+        Level(3, ("mission1", 7));   // a falling ball then hits a trap: the failed-levels mission counts the loss once
+        Play.Do("click btnSpawnBall", "wait 3", "click btnSpawnBall", "wait 7");
+        Assert.True(On("DialogLose"));
+        Assert.Equal(1, Pref("countSumM7"));
+        Play.NoErrors();
     }
 
     [Fact]
@@ -193,7 +199,7 @@ public class GameTests
     [Fact]
     public void G7_ShadowBall()
     {
-        Level(16, ("sumShadow", 2));   // four balls
+        Level(16, ("sumShadow", 3));   // four balls
         Play.Do("click BtnShadowBall_Click");
         Assert.True(Ball(0).GetComponent<Ball>().isShield);
         Assert.Equal("v1Shadow", Obj("PointSpawn0/V1").GetComponent<SpriteRenderer>().sprite.name);
@@ -205,7 +211,10 @@ public class GameTests
         Assert.False(Ball(2).activeSelf);
         Assert.Equal(Ball(2).GetComponent<Ball>().startPos, Ball(2).transform.localPosition);
         Assert.True(On("PointSpawn2"));
-        Play.Do("wait 1", "click btnSpawnBall", "wait 2", "click btnSpawnBall", "wait 10");
+        Play.Do("wait 1", "click btnSpawnBall", "click BtnShadowBall_Click", "click btnSpawnBall", "wait 1");   // the last ball, too soon
+        Assert.False(Ball(3).activeSelf);
+        Assert.True(On("btnSpawnBall"));
+        Play.Do("wait 1", "click btnSpawnBall", "wait 10");
         Assert.True(On("DialogWin"));
         Play.NoErrors();
     }
@@ -225,6 +234,11 @@ public class GameTests
         Play.Do("wait 10");
         Assert.True(On("DialogWin"));
         Assert.False(Ball(1).activeSelf);
+        Play.NoErrors();
+
+        Level(6, ("sumSkipBall", 2), ("sumShadow", 1));   // the last waiting ball skipped: nothing left to skip or shield
+        Play.Do("click btnSpawnBall", "wait 2", "click btnSpawnBall", "wait 0.5", "click BtnSkipBall_Click", "click BtnSkipBall_Click", "click BtnShadowBall_Click");
+        Assert.Equal(new[] { Ball(0), Ball(1) }, SpawnBalls.instance.lstBall);
         Play.NoErrors();
     }
 
@@ -321,10 +335,12 @@ public class GameTests
     {
         Level(2);
         GameManager before = GameManager.instance;
-        Play.Do("click btnSpawnBall", "wait 1", "key R", "wait 0.1");
+        Play.Do("click btnSpawnBall", "click btnSpawnBall", "wait 1", "key R", "wait 0.1");   // after a loss
         Assert.True(before == null);
         Assert.True(On("Map/Level 2(Clone)"));
         Assert.False(Ball(0).activeSelf);
+        Play.Do("click btnSpawnBall");
+        Assert.True(Ball(0).activeSelf);
         Play.NoErrors();
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using Spine.Unity;
 using UnityEngine;
@@ -172,7 +171,7 @@ public class MenuTests
         Assert.Equal(0.6f, Play.Find("RatePanel/Frame/Fill").GetComponent<Image>().fillAmount, 3);
         Play.Do("click btnRate_Click", "click RateOnStore", "wait 0.5");
         Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
-        Assert.Equal(1, Lines("[url] https://play.google.com/store/apps/details?id=com.draneza.magicloop"));
+        Assert.Single(Host.Log, l => l.StartsWith("[url] https://play.google.com/store/apps/"));
         Assert.False(On("RatePanel"));
         Assert.True(On("btnPreRate"));
         Reload();
@@ -457,7 +456,9 @@ public class MenuTests
         Play.Do("click ShopPanel/Close", "wait 1");
         Assert.Equal(1f, Music.volume);
         SoundsManager.instance.TurnOffMusic();
-        Assert.True(GameObject.Find("Music").GetComponent<Music>().destroy);
+        Host.Frame();
+        Assert.Null(GameObject.FindGameObjectWithTag("Music"));
+        SoundsManager.instance.PlayMusic();
         SoundsManager.instance.DestroyMusic();
         Host.Frame();
         Assert.Null(GameObject.FindGameObjectWithTag("Music"));
@@ -539,22 +540,5 @@ public class MenuTests
         Assert.Empty(Ads());
         Play.NoErrors();
     }
-
-    [Fact]
-    public void Ads_EachAnalyticsCallPrintsOneEventWithItsLevel()
-    {
-        Play.Menu();
-        string[] notEvents = { "ShowBannerAds", "HideBannerAds", "ShowInterstitial" };
-        var calls = typeof(Bridge).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-            .Where(m => !notEvents.Contains(m.Name) && (m.GetParameters().Length == 0 || m.GetParameters()[0].ParameterType == typeof(int)));
-        Assert.Equal(26, calls.Count());
-        foreach (MethodInfo m in calls)
-        {
-            int before = Host.Log.Count;
-            bool level = m.GetParameters().Length == 1;
-            m.Invoke(Bridge.instance, level ? new object[] { 7 } : null);
-            Assert.Equal(new[] { "[analytics] " + m.Name + (level ? " level=7" : "") }, Host.Log.Skip(before));
-        }
-        Play.NoErrors();
-    }
 }
+

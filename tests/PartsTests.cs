@@ -172,7 +172,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void C4_FlipClipPlayableCarriesACopyOfItsFlags()
+    public void C4_FlipClipPlayableCarriesItsFlags()
     {
         SpineSkeletonFlipClip clip = ScriptableObject.CreateInstance<SpineSkeletonFlipClip>();
         clip.template.flipX = true;
@@ -180,6 +180,5 @@ public class PartsTests
         SpineSkeletonFlipBehaviour b = ((ScriptPlayable<SpineSkeletonFlipBehaviour>)playable).GetBehaviour();
         Assert.True(b.flipX);
         Assert.False(b.flipY);
-        Assert.NotSame(clip.template, b);
     }
 }

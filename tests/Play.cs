@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -21,17 +20,6 @@ public static class Play
         GoogleMobileAds.Api.MobileAds.noFill = false;
         Store.StoreService.answerPaid = false;
         Scenes.Start(true);
-    }
-
-    /// <summary>Level n of the game scene, reached from the menu as a player does (tutorials done unless set).</summary>
-    public static void Level(int n, int tutorial = 2)
-    {
-        Menu();
-        PlayerPrefs.SetInt("Tutorial", tutorial);
-        GameManager._level = n;
-        SceneManager.LoadScene(1);
-        Host.Frame();
-        Host.Frame();
     }
 
     public static void Do(params string[] commands)

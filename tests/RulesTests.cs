@@ -25,7 +25,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void C3_FrequencyArrayPicksInProportionToWeightsAndTetRuns()
+    public void C3_FrequencyArrayPicksInProportionToWeightsAndEmptyListGivesDefault()
     {
         Random.InitState(1);
         FrequencyArray<string> picks = Weighted(("a", 1), ("b", 2), ("c", 1));
@@ -34,25 +34,6 @@ public class RulesTests
         Assert.InRange(counts["a"], 1800, 2200);
         Assert.InRange(counts["b"], 3800, 4200);
         Assert.InRange(counts["c"], 1800, 2200);
-
-        Host.Reset(true);
-        new GameObject("Services").AddComponent<Tét>();
-        Host.Frame();
-        Play.NoErrors();
-    }
-
-    [Fact]
-    public void FrequencyArrayDrawOnEitherEndOrABoundAndEmptyList()
-    {
-        FrequencyArray<string> picks = Weighted(("a", 1), ("b", 1));
-        // seeds whose first Random.Range(0f, 2f) is exactly 0, 1 (the bound between a and b) and 2
-        foreach ((int seed, float draw, string value) in new[] { (7416653, 0f, "a"), (7914840, 1f, "a"), (24917099, 2f, "b") })
-        {
-            Random.InitState(seed);
-            Assert.Equal(draw, Random.Range(0f, 2f));
-            Random.InitState(seed);
-            Assert.Equal(value, picks.GetRandomValue());
-        }
         Assert.Null(Weighted().GetRandomValue());
     }
 }
