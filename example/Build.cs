@@ -127,7 +127,7 @@ public static class Build
         shop.dialogBuyCoin = Popup("DialogBuyCoin", canvas, out GameObject buyCoin);
         shop.animMoreCoin = Skel("MoreCoinSkeleton", buyCoin);
         SpineAnimOn(shop.animMoreCoin.gameObject);
-        shop.btnBuyCoin = Btn("ShowDialog DialogCoin", buyCoin, () => Open(shopPanel), () => shop.ShowDialog("DialogCoin"),
+        shop.btnBuyCoin = Btn("ShowDialog DialogCoin", buyCoin, () => shopPanel.SetActive(true), () => shop.ShowDialog("DialogCoin"),
             () => shop.selectBtn("inCoin"), () => Close(shop.dialogBuyCoin));
         DOTweenAnimation punch = shop.btnBuyCoin.AddComponent<DOTweenAnimation>();
         punch.id = "buyCoin";
@@ -230,14 +230,6 @@ public static class Build
         go.AddComponent<Panel>().parent = frame.transform;
         Image("Title", frame).gameObject.AddComponent<UIAppear>();
         return go;
-    }
-
-    /// <summary>Opens a pop-up with its UIAppear parts (Panel.Close leaves them off).</summary>
-    public static void Open(GameObject popup)
-    {
-        popup.SetActive(true);
-        foreach (UIAppear part in popup.transform.GetComponentsInAllChildren<UIAppear>())
-            part.gameObject.SetActive(true);
     }
 
     public static void Close(GameObject popup) => popup.GetComponent<Panel>().Close();

@@ -73,7 +73,6 @@ public static class GameScene
         GameObject hud = B.Go("HUD", canvas);
         GameObject coin = B.Go("Coin", hud);
         B.Go("CoinManager", coin).AddComponent<CoinManager>().txtCoin = B.Text("TxtCoin", coin, "0");
-        B.Text("TxtLevel", hud, "Level " + GameManager._level);
         gm.btnSpawnBalls = Btn("btnSpawnBall", hud, gm.SpawnBall);
         gm.bgUseItem = B.Image("bgUseItem", hud).gameObject;
         gm.bgUseItem.SetActive(false);
@@ -100,7 +99,7 @@ public static class GameScene
         gm.EffStartFirstBall = startEffects;
         gm.EffCoinWin = Effect("EffCoinWin", canvas);
 
-        // pause pop-up: Setting opens it and stops time, Panel.Close gives time back
+        // pause pop-up: Setting opens it; its Panel stops time on enable and gives it back on Close
         GameObject pause = Popup("PanelPause", canvas, out GameObject pauseFrame);
         pause.GetComponent<Panel>().pauseOnEnable = true;
         gm.popup_Setting = pause;
@@ -112,7 +111,7 @@ public static class GameScene
         GameObject pauseRestart = Btn("Restart", pauseFrame, closePause, gm.Restart);
         Btn("loadMainMenu", pauseFrame, closePause, gm.loadMainMenu);
         gm.buttonPause_Setting = Btn("Setting", hud, gm.Setting, gm.ShowPopup, gm.CallBridgeHideBanner,
-            () => gm.CameraBlur.SetActive(true), () => Open(pause), () => Time.timeScale = 0);
+            () => gm.CameraBlur.SetActive(true), () => pause.SetActive(true));
 
         // win and lose dialogs
         gm.dialogWin = Popup("DialogWin", canvas, out GameObject winFrame);
@@ -165,7 +164,7 @@ public static class GameScene
         Btn("Back", shopPanel, gm.Back, () => Close(shopPanel), gm.DisPopup, gm.CallBridgeShowBanner);
         gm.popup_MoreCoin = shop.dialogBuyCoin;
         OnClick(shop.btnBuyCoin, gm.ShowPopup);
-        GameObject shopButton = Btn("Shop", hud, gm.Shop, () => Open(shopPanel), shop.inItem, () => shop.selectBtn("inItem"),
+        GameObject shopButton = Btn("Shop", hud, gm.Shop, () => shopPanel.SetActive(true), shop.inItem, () => shop.selectBtn("inItem"),
             gm.ShowPopup, gm.CallBridgeHideBanner);
         gm.lstrButton_SE_RE.Add(gm.buttonPause_Setting.GetComponent<Button>());
         gm.lstrButton_SE_RE.Add(shopButton.GetComponent<Button>());

@@ -11,10 +11,11 @@ using B = Build;
 /// releases meet where the approach lines join at E. A rotating trap (started by the first ball on
 /// its istriger) turns half a turn in 121 frames, the time from one release to the next with
 /// "click btnSpawnBall" + "wait 2", so each ball meets it in the same pose as the first one did (a
-/// gap of 1 s or 3 s meets the arm). Without that trap any gap from about 1 s wins.</summary>
+/// gap of 1 s or 3 s meets the arm). Without that trap any gap from about 1 s wins. Level 1 goes
+/// faster, so that the ball its tutorial holds after 0.5 s clears the next one.</summary>
 public static class Levels
 {
-    const float Speed = 1.2f, Approach = 2.6f, Gap = 1f, Piece = 0.2f, Dt = 1f / 60f;
+    const float Speed = 1.2f, FirstLevelSpeed = 2.4f, Approach = 2.6f, Gap = 1f, Piece = 0.2f, Dt = 1f / 60f;
     const int Spacing = 121;
     const float TrapArm = 0.7f, TrapDepth = 0.8f, TrapFoot = 1.7f;
     static readonly Vector3 Entry = new Vector3(0, -1, 0);
@@ -27,7 +28,7 @@ public static class Levels
         bool rot = n % 6 == 3, teleport = n % 5 == 0 && !rot, swtch = n % 5 == 2;
         bool stick = n % 4 == 2, kep = n % 4 == 0, fake = n % 7 == 0, deco = n % 2 == 1;
         Poly ring = Ring(shape, out Vector3 center);
-        float first = rot ? 3.3f : 2.2f;
+        float first = rot ? 3.3f : 2.2f, speed = n == 1 ? FirstLevelSpeed : Speed;
 
         GameObject root = B.Go("Level " + n);
         SpawnBalls sb = root.AddComponent<SpawnBalls>();
@@ -70,8 +71,8 @@ public static class Levels
             curves.Add(curve);
             lengths.Add(length);
 
-            sb.lstBall.Add(Ball("Ball" + k, balls, curve, length, "ball", true).gameObject);
-            SplineWalker hw = Ball("HintBall" + k, hint, curve, length, "Untagged", k == 0);
+            sb.lstBall.Add(Ball("Ball" + k, balls, curve, length / speed, "ball", true).gameObject);
+            SplineWalker hw = Ball("HintBall" + k, hint, curve, length / speed, "Untagged", k == 0);
             hw.gameObject.AddComponent<HintTime>().delay = k * Spacing * Dt;
             sb.lstHintBalls.Add(hw.gameObject);
 
@@ -169,7 +170,7 @@ public static class Levels
         return root;
     }
 
-    static SplineWalker Ball(string name, GameObject parent, BezierCurve curve, float length, string tag, bool walking)
+    static SplineWalker Ball(string name, GameObject parent, BezierCurve curve, float duration, string tag, bool walking)
     {
         GameObject go = B.Go(name, parent, tag != "ball");
         go.tag = tag;
@@ -179,7 +180,7 @@ public static class Levels
         go.AddComponent<Rigidbody2D>().gravityScale = 0;
         SplineWalker w = go.AddComponent<SplineWalker>();
         w.spline = curve;
-        w.duration = length / Speed;
+        w.duration = duration;
         w.mode = SplineWalkerMode.Once;
         w.enabled = walking;
         go.AddComponent<Ball>();

@@ -156,11 +156,11 @@ public static class MenuScene
         Btn("btnRate_Click", rateFrame, rate.btnRate_Click);
         Btn("RateOnStore", rateFrame, rate.RateOnStore, () => Close(ratePanel), gm.DisPopup);
         Btn("Close", ratePanel, () => Close(ratePanel), gm.DisPopup);
-        OnClick(prompt, rate.AnimClick, gm.btnPreRate, () => Open(ratePanel), gm.ShowPopup);
+        OnClick(prompt, rate.AnimClick, gm.btnPreRate, () => ratePanel.SetActive(true), gm.ShowPopup);
         GameObject rateInSetting = Btn("AnimRate", setContent);
         B.Skeleton(rateInSetting);
         settingPanel.Animclik = rateInSetting.AddComponent<SpineAnimController>();
-        OnClick(rateInSetting, settingPanel.AnimRate, gm.btnPreRate, () => Open(ratePanel), gm.ShowPopup);
+        OnClick(rateInSetting, settingPanel.AnimRate, gm.btnPreRate, () => ratePanel.SetActive(true), gm.ShowPopup);
 
         // Missions
         gm.popup_Mission = B.Go("PopupMission", canvas, false);
@@ -249,7 +249,7 @@ public static class MenuScene
         lm.aniShop = Skel("ShopSkeleton", btnShop);
         lm.aniShop.gameObject.AddComponent<CheckInOut>();
         SpineAnim shopClick = SpineAnimOn(lm.aniShop.gameObject).GetComponent<SpineAnim>();
-        OnClick(btnShop, () => shopClick.DelayAnim_Click("click"), () => Open(shopPanel), shop.inShop, () => shop.selectBtn("inShop"), gm.ShowPopup);
+        OnClick(btnShop, () => shopClick.DelayAnim_Click("click"), () => shopPanel.SetActive(true), shop.inShop, () => shop.selectBtn("inShop"), gm.ShowPopup);
         Btn("WatchVideo 100", bar, () => gm.WatchVideo(100));
     }
 

@@ -31,6 +31,8 @@ public class Panel : MonoBehaviour {
         cg.alpha = 0;
 		parent.localScale = new Vector2 (1.15f, 1.15f);
 		parent.eulerAngles = new Vector3 (0, 0, 10);
+		if (pauseOnEnable)
+			Time.timeScale = 0;
 		
 		// SetUpdate(true) makes the tweens run on unscaled time, so they still play while
 		// Time.timeScale is 0.

@@ -2,8 +2,8 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// A UI element that grows in on every enable; Close shrinks it out, then deactivates it. Both run
-/// on unscaled time so they also play while the game is paused.
+/// A UI element that grows in on every enable; Close shrinks it out, and the Panel that holds it
+/// deactivates the pop-up. Both run on unscaled time so they also play while the game is paused.
 /// </summary>
 public class UIAppear : MonoBehaviour
 {
@@ -15,6 +15,6 @@ public class UIAppear : MonoBehaviour
 
     public void Close()
     {
-        transform.DOScale(Vector3.zero, .25f).SetEase(Ease.InBack).SetUpdate(true).OnComplete(() => gameObject.SetActive(false));
+        transform.DOScale(Vector3.zero, .25f).SetEase(Ease.InBack).SetUpdate(true);
     }
 }

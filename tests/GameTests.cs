@@ -269,6 +269,12 @@ public class GameTests
         Play.Do("click btnSpawnBall", "wait 1.5");
         Assert.True(On("Tutorial/Text2"));
         Assert.False(Ball(0).GetComponent<SplineWalker>().enabled);   // held for the next ball
+
+        Play.Menu();   // released before the tutorial holds ball 0: the balls meet, a tap restarts the step
+        Play.Do("click ThoatDiamond", "click LoadGamePlay", "wait 0.02", "click btnSpawnBall", "wait 1.2", "click btnSpawnBall", "wait 2");
+        Assert.True(On("LoseTutorial"));
+        Play.Do("tap 540 960", "wait 1");
+        Assert.True(On("Tutorial/Text3") && !Ball(0).GetComponent<SplineWalker>().enabled);
         Play.Do("click btnSpawnBall", "wait 8");
         Assert.True(On("DialogWin"));
         Play.Do("quit");

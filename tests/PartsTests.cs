@@ -21,7 +21,6 @@ public class PartsTests
     public void C2_PanelTweensInOnUnscaledTimeAndCloses()
     {
         Host.Reset(true);
-        Time.timeScale = 0;
         Panel panel = New<Panel>("Panel");
         panel.parent = new GameObject("Frame").transform;
         panel.parent.SetParent(panel.transform, false);
@@ -29,6 +28,7 @@ public class PartsTests
         panel.closeDelay = 0.5f;
         UIAppear item = New<UIAppear>("Item", panel.parent.gameObject);
         Host.Frame();
+        Assert.Equal(0f, Time.timeScale);
         CanvasGroup cg = panel.GetComponent<CanvasGroup>();
         Assert.Equal(1 / 15f, cg.alpha, 3); // one frame of 0.25 s from 0
         Assert.InRange(panel.parent.localScale.x, 1.01f, 1.14f);
@@ -42,9 +42,12 @@ public class PartsTests
         Assert.Equal(1f, Time.timeScale);
         Host.Wait(0.7f);
         Assert.True(panel.gameObject.activeSelf);
-        Assert.False(item.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, item.transform.localScale);
         Host.Wait(0.1f);
         Assert.False(panel.gameObject.activeSelf);
+        panel.gameObject.SetActive(true);   // opened again: its parts grow in again
+        Host.Wait(0.3f);
+        Assert.Equal(Vector3.one, item.transform.localScale);
         Play.NoErrors();
     }
 
