@@ -11,13 +11,13 @@ public class CheckInOut : MonoBehaviour
     private void Awake()
     {
         anim = GetComponent<SkeletonGraphic>();
-        // Objects tagged ButtonItems play idle only on a replay and otherwise keep their current
-        // pose; every other object plays "in".
+        // Objects tagged ButtonItems play a looping idle only on a replay and otherwise keep their
+        // current pose; every other object plays "in".
         if (tag == "ButtonItems")
         {
             if (PlayerPrefs.GetInt("Replay") == 1)
             {
-                SetAnimSpine("idle", false);
+                SetAnimSpine("idle", true);
             }
                 
         }else

@@ -84,7 +84,7 @@ public class GameManager : MonoBehaviour
     /// Work queued here runs in Update on Unity's main thread, so callbacks that arrive from ad or
     /// SDK threads can safely touch GameObjects and PlayerPrefs.
     /// </summary>
-    public Queue<Action> ExecuteOnMainThread = new Queue<Action>();
+    public System.Collections.Concurrent.ConcurrentQueue<Action> ExecuteOnMainThread = new System.Collections.Concurrent.ConcurrentQueue<Action>();
 
     public bool isShowPopup;
 
@@ -350,9 +350,9 @@ public class GameManager : MonoBehaviour
     {
         // Drains the whole queue each frame, so anything enqueued during an action also runs in
         // this same frame.
-        while (ExecuteOnMainThread.Count > 0)
+        while (ExecuteOnMainThread.TryDequeue(out Action action))
         {
-            ExecuteOnMainThread.Dequeue()();
+            action();
         }
         if (SpawnBalls.isDead)
         {

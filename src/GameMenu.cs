@@ -57,7 +57,7 @@ public class GameMenu : MonoBehaviour
     public bool isShowPopup;
 
     // Sound
-    public Queue<Action> ExecuteOnMainThread = new Queue<Action>();
+    public System.Collections.Concurrent.ConcurrentQueue<Action> ExecuteOnMainThread = new System.Collections.Concurrent.ConcurrentQueue<Action>();
     public float volumeMusic = 1;
     public bool musicDown;
     public GameObject BG_music;
@@ -111,13 +111,13 @@ public class GameMenu : MonoBehaviour
 
         // Rewarded-video callbacks only enqueue work. It runs here, one whole batch per frame, so
         // coins, effects and Unity objects are touched from Update.
-        while (ExecuteOnMainThread.Count > 0)
+        while (ExecuteOnMainThread.TryDequeue(out Action action))
         {
-            ExecuteOnMainThread.Dequeue().Invoke();
+            action.Invoke();
         }
 
-        // Subtracts 2 per second once a level is picked. The popup/else branch below still applies
-        // its own step to volumeMusic in the same frame.
+        // Subtracts 2 per second once a level is picked, so the music is silent when scene 1 loads
+        // 0.5 s later. The popup/else branch below is skipped in those frames.
         if (panel_Level.activeInHierarchy && musicDown)
         {
             volumeMusic -= Time.deltaTime * 2;
@@ -132,6 +132,7 @@ public class GameMenu : MonoBehaviour
                 volumeMusic = 0;
                 musicDown = false;
             }
+            return;
         }
         // While a popup is shown, the music ducks by 1 per second to a floor of 0.3, so it goes
         // from 1 to 0.3 in 0.7 s. Otherwise it rises by 1 per second, capped at 1.

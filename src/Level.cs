@@ -103,6 +103,7 @@ public class Level : MonoBehaviour
     {
         anim.AnimationState.SetAnimation(0, name, loop);
         // HandleEvent removes itself when the "end_in" event fires.
+        anim.AnimationState.Event -= HandleEvent;
         anim.AnimationState.Event += HandleEvent;
     }
 

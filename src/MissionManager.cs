@@ -374,6 +374,7 @@ public class MissionManager : MonoBehaviour
             if (PlayerPrefs.GetInt("mission" + i) == 0)
             {
                 PlayerPrefs.SetInt("mission" + i, mission);
+                break;
             }
         }
     }

@@ -24,7 +24,7 @@ public class ShopManager : MonoBehaviour
     /// Reward callbacks from ads and purchases may arrive off the Unity main thread, so they queue
     /// work here and Update runs it.
     /// </summary>
-    public Queue<System.Action> ExecuteOnMainThread = new Queue<System.Action>();
+    public System.Collections.Concurrent.ConcurrentQueue<System.Action> ExecuteOnMainThread = new System.Collections.Concurrent.ConcurrentQueue<System.Action>();
 
     public GameObject dialogBuyCoin;
     public GameObject btnBuyCoin;
@@ -58,9 +58,9 @@ public class ShopManager : MonoBehaviour
     void Update()
     {
         // Drains everything queued so far in one frame, including actions enqueued while draining.
-        while (ExecuteOnMainThread.Count > 0)
+        while (ExecuteOnMainThread.TryDequeue(out System.Action action))
         {
-            ExecuteOnMainThread.Dequeue().Invoke();
+            action.Invoke();
         }
     }
 

@@ -20,7 +20,7 @@ public class ShowAds : MonoBehaviour
     /// Actions queued here run inside Update, on Unity's main thread, in the order they were
     /// enqueued.
     /// </summary>
-    public Queue<Action> ExecuteOnMainThread = new Queue<Action>();
+    public System.Collections.Concurrent.ConcurrentQueue<Action> ExecuteOnMainThread = new System.Collections.Concurrent.ConcurrentQueue<Action>();
     /// <summary>
     /// ironSource must be told about pause and resume. Resuming also asks for an interstitial,
     /// which still has to pass the spacing check in ShowInterstitial.
@@ -78,7 +78,7 @@ public class ShowAds : MonoBehaviour
     {
         // Only the first instance keeps the SDK setup. A duplicate returns before
         // DontDestroyOnLoad and is destroyed.
-        if (mInstance)
+        if (mInstance && mInstance != this)
         {
             Destroy(gameObject);
             return;
@@ -187,9 +187,9 @@ public class ShowAds : MonoBehaviour
     void Update()
     {
         // An action enqueued while the queue is draining also runs in the same frame.
-        while (ExecuteOnMainThread.Count > 0)
+        while (ExecuteOnMainThread.TryDequeue(out Action action))
         {
-            ExecuteOnMainThread.Dequeue().Invoke();
+            action.Invoke();
         }
 
     }
@@ -231,7 +231,9 @@ public class ShowAds : MonoBehaviour
 
         // Create an ad request with additional mediation settings.
         AdRequest request = new AdRequest.Builder().AddMediationExtras(extras).Build();
-        // Each request builds a new InterstitialAd and registers its handlers on that new object.
+        // Each request destroys the last InterstitialAd, builds a new one and registers its handlers
+        // on that new object.
+        interstitial?.Destroy();
         interstitial = new InterstitialAd(GlobalVariable.interadmob);
         
         // Register for ad events.
@@ -340,8 +342,8 @@ public class ShowAds : MonoBehaviour
         Debug.Log("HandleRewardBasedVideoRewarded");
         // A reward resets the interstitial clock, so no interstitial follows straight after a
         // rewarded video.
-        timecallshowinter = Time.time;
         ExecuteOnMainThread.Enqueue(() => {
+            timecallshowinter = Time.time;
             // This invokes whichever event the latest ShowAd stored, not necessarily the one that
             // was current when this ad started.
             if (onSuccessEvent != null)

@@ -21,6 +21,7 @@ public class SpineController : MonoBehaviour
     public virtual void SetAnimSpine(string name, bool loop)
     {
         anim.AnimationState.SetAnimation(0, name, loop);
+        anim.AnimationState.Event -= HandleEvent;
         anim.AnimationState.Event += HandleEvent;
     }
     /// <summary>

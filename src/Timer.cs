@@ -110,10 +110,11 @@ public class Timer : MonoBehaviour
         }
     }
     /// <summary>
-    /// Restarts the countdown at 600 s.
+    /// Restarts the countdown at 600 s and shows the timer again.
     /// </summary>
     public void ResetTimer()
     {
         timer = TIME;
+        transform.localScale = Vector3.one;
     }
 }

@@ -20,9 +20,9 @@ public class TrapRotate : MonoBehaviour
         {
             
             progress += Time.deltaTime / duration;
-            // Turns by a fixed angle per frame, not per second. Example: duration 1 gives 2.99
-            // degrees a frame, about 179 a second at 60 frames per second.
-            transform.Rotate(0, 0, 2.99f / duration);
+            // Turns 2.99 degrees per 1/60 s at any frame rate. Example: duration 1 gives about
+            // 179 degrees a second.
+            transform.Rotate(0, 0, 2.99f * 60 * Time.deltaTime / duration);
             if (progress > 1f)
             {
                 // Progress wraps but does not drive the rotation.

@@ -302,6 +302,10 @@ public class GameTests
         Play.Do("click btnSpawnBall", "wait 4");
         Assert.True(Obj("TrapRotate").GetComponent<TrapRotate>().enabled);
         Assert.False(Obj("TrapRotate").GetComponent<BoxCollider2D>().enabled);
+        TrapRotate trap = Obj("TrapRotate").GetComponent<TrapRotate>();
+        float angle = trap.transform.eulerAngles.z;
+        for (int i = 0; i < 15; i++) Host.Frame(1f / 30);   // same turn per second at 30 frames a second
+        Assert.Equal((angle + 2.99f * 30 / trap.duration) % 360, trap.transform.eulerAngles.z, 1);
         Assert.False(line0.isShine);
         Assert.True(Obj("Line1").GetComponent<geniikw.DataRenderer2D.WorldLine>().isShine);
 

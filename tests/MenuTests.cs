@@ -125,7 +125,7 @@ public class MenuTests
         Assert.False(On("lv12/Node"));
         Play.Do("click lv3", "wait 0.3");
         Assert.Equal("click", Anim("lv3/Node/Skeleton"));
-        Assert.InRange(Music.volume, 0.5f, 0.8f);
+        Assert.InRange(Music.volume, 0.3f, 0.5f);
         Assert.Equal(0, Scene);
         Play.Do("wait 0.3");
         Assert.Equal(1, Scene);
@@ -372,6 +372,7 @@ public class MenuTests
         Assert.Equal(1, Lines("[analytics] FreeGoldGift"));
         Assert.False(On("Panel_Gift") || On("CameraBlur"));
         Assert.InRange(Gift.timer, 599f, 600f);
+        Assert.Equal(Vector3.one, Gift.transform.localScale);
         Play.NoErrors();
     }
 
@@ -509,6 +510,12 @@ public class MenuTests
         Reload();
         Assert.Same(ads, Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(ShowAds))));
         Play.NoErrors();
+
+        Host.Reset(true);   // read before its Awake, the ad manager still stays
+        ads = new GameObject("Ads").AddComponent<ShowAds>();
+        Assert.Same(ads, ShowAds.Instance);
+        Host.Frame();
+        Assert.True(ads);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads' InterstitialAd (not the real SDK): LoadAd answers loaded (or failed on MobileAds.noFill); Show prints and uses it up.
+// Stand-in for Google Mobile Ads' InterstitialAd (not the real SDK): LoadAd answers loaded (or failed on MobileAds.noFill); Show prints and uses it up; Destroy drops it.
 using System;
 using UnityEngine;
 
@@ -31,6 +31,11 @@ namespace GoogleMobileAds.Api
                 return;
             loaded = false;
             Host.Print("[ads] interstitial shown");
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
         }
     }
 }
