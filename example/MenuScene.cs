@@ -28,7 +28,7 @@ public static class MenuScene
         GameObject services = B.Go("Services");
         services.AddComponent<Services>();
         services.AddComponent<WEcrossinstall>();
-        services.AddComponent<Tét>();
+        services.AddComponent<Test>();
 
         GameObject music = B.Go("Music");
         music.tag = "Music";

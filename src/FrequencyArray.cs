@@ -11,24 +11,24 @@ public class FrequencyArray<T>
         public float Frequency;
         public T Value;
     }
-    private Element[] List;
+    private Element[] elements;
     private float[] FrequencyPosition;
     private float FrequencyLength;
 
-    public FrequencyArray(Element[] List)
+    public FrequencyArray(Element[] elements)
     {
-        this.List = List;
+        this.elements = elements;
         float Counter = 0;
-        List<float> List2 = new List<float>();
+        List<float> positions = new List<float>();
         // The bounds start at 0. Example: weights 1, 2, 1 give 0, 1, 3, 4 and a total of 4.
-        List2.Add(0);
-        for (int i = 0; i < List.Length; i++)
+        positions.Add(0);
+        for (int i = 0; i < elements.Length; i++)
         {
-            Counter += List[i].Frequency;
-            List2.Add(Counter + 0f);
+            Counter += elements[i].Frequency;
+            positions.Add(Counter);
         }
 
-        FrequencyPosition = List2.ToArray();
+        FrequencyPosition = positions.ToArray();
 
         FrequencyLength = Counter;
     }
@@ -37,18 +37,18 @@ public class FrequencyArray<T>
     {
         // Both ends can be drawn. With an empty list the total is 0, the loop is skipped and
         // default is returned.
-        float getRandomValue = Random.Range(0f, FrequencyLength);
-        for (int i = 0; i < List.Length; i++)
+        float value = Random.Range(0f, FrequencyLength);
+        for (int i = 0; i < elements.Length; i++)
         {
-            if (isBeetween(getRandomValue, FrequencyPosition[i], FrequencyPosition[i + 1]))
+            if (isBetween(value, FrequencyPosition[i], FrequencyPosition[i + 1]))
             {
-                return List[i].Value;
+                return elements[i].Value;
             }
         }
         return default;
     }
 
-    bool isBeetween(float param, float a, float b)
+    bool isBetween(float param, float a, float b)
     {
         // Both ends count, so a draw exactly on a bound goes to the earlier element.
         return (param <= a && param >= b) || (param >= a && param <= b);

@@ -1,13 +1,13 @@
 using UnityEngine;
 
-public class Tét : MonoBehaviour
+public class Test : MonoBehaviour
 {
     // Start is called before the first frame update
     void Start()
     {
         // Weights total 8, so value 2 comes up about 2 times in 8 and each other value about 1 in
         // 8.
-        FrequencyArray<int> FrequencyArray = new FrequencyArray<int>(new FrequencyArray<int>.Element[]
+        FrequencyArray<int> frequencyArray = new FrequencyArray<int>(new FrequencyArray<int>.Element[]
         {
             new FrequencyArray<int>.Element() {Value=1,Frequency=1},
             new FrequencyArray<int>.Element() {Value=2,Frequency=2},
@@ -17,7 +17,7 @@ public class Tét : MonoBehaviour
             new FrequencyArray<int>.Element() {Value=6,Frequency=1},
             new FrequencyArray<int>.Element() {Value=7,Frequency=1},
         });
-        int s = FrequencyArray.GetRandomValue();
+        frequencyArray.GetRandomValue();
     }
 
     // Update is called once per frame
