@@ -59,9 +59,9 @@ public class GameManager : MonoBehaviour
     public GameObject EffCoinWin;
     public GameObject EffShadowDie;
 
-    float x;
-    float y;
-    float k;
+    float height;
+    float width;
+    float ratio;
 
     public Text txtBonus;
     public Text txtWatchVideo;
@@ -129,10 +129,10 @@ public class GameManager : MonoBehaviour
     {
         GlobalAds.mInstance.ShowAds();
         Bridge.instance.ShowBannerAds();
-        // k is the height to width ratio, for example 1920 / 1080 = 1.78. Screens below 1.34 (near
+        // ratio is the height to width ratio, for example 1920 / 1080 = 1.78. Screens below 1.34 (near
         // 4:3, such as 2048 / 1536 = 1.33) shrink the popups to 0.8 so they fit.
-        x = Screen.height; y = Screen.width; k = x / y;
-        if (k < 1.34f)
+        height = Screen.height; width = Screen.width; ratio = height / width;
+        if (ratio < 1.34f)
         {
             Display_Sound.transform.localScale = new Vector3(1.35f, 1f, 1f);
             popup_Setting.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
@@ -170,8 +170,8 @@ public class GameManager : MonoBehaviour
                 new FrequencyArray<int>.Element {Value = 3, Frequency = 12}
             };
 
-            FrequencyArray<int> serializer = new FrequencyArray<int>(numbers);
-            int index = serializer.GetRandomValue();
+            FrequencyArray<int> frequencyArray = new FrequencyArray<int>(numbers);
+            int index = frequencyArray.GetRandomValue();
 
             lstGroupItems[index].GetComponent<ItemsInGame>().GuideUseItems_1(true, false, 0);
         }
@@ -209,8 +209,8 @@ public class GameManager : MonoBehaviour
                     new FrequencyArray<int>.Element {Value = 1, Frequency = 1}
                 };
 
-                FrequencyArray<int> serializer = new FrequencyArray<int>(list);
-                int index = serializer.GetRandomValue();
+                FrequencyArray<int> frequencyArray = new FrequencyArray<int>(list);
+                int index = frequencyArray.GetRandomValue();
 
                 lstRandomItem[index].GetComponent<ItemsInGame>().GuideUseItems_2(true);
             }
@@ -223,8 +223,8 @@ public class GameManager : MonoBehaviour
                     new FrequencyArray<int>.Element {Value = 2, Frequency = 1}
                 };
 
-                FrequencyArray<int> serializer = new FrequencyArray<int>(list);
-                int index = serializer.GetRandomValue();
+                FrequencyArray<int> frequencyArray = new FrequencyArray<int>(list);
+                int index = frequencyArray.GetRandomValue();
 
                 lstRandomItem[index].GetComponent<ItemsInGame>().GuideUseItems_2(true);
             }
@@ -238,8 +238,8 @@ public class GameManager : MonoBehaviour
                     new FrequencyArray<int>.Element {Value = 3, Frequency = 1}
                 };
 
-                FrequencyArray<int> serializer = new FrequencyArray<int>(list);
-                int index = serializer.GetRandomValue();
+                FrequencyArray<int> frequencyArray = new FrequencyArray<int>(list);
+                int index = frequencyArray.GetRandomValue();
 
                 lstRandomItem[index].GetComponent<ItemsInGame>().GuideUseItems_2(true);
             }

@@ -62,8 +62,8 @@ public class GameMenu : MonoBehaviour
     public bool musicDown;
     public GameObject BG_music;
     public GameObject Timer;  // Timer's in bottom
-    float x;
-    float y;
+    float height;
+    float width;
     float ratio;
     void Awake()
     {
@@ -80,11 +80,11 @@ public class GameMenu : MonoBehaviour
         Panel_STsub.SetActive(false);
         checkdasub.SetActive(false);
 
-        x = Screen.height;
-        y = Screen.width;
+        height = Screen.height;
+        width = Screen.width;
         // Height divided by width. For example, 1024x768 gives 1.333, which is below 1.34, so
         // squarer screens get the lowered main panel and the 0.8-scaled popups.
-        ratio = x / y;
+        ratio = height / width;
         if (ratio < 1.34f)
         {
             Pre_Main.transform.localPosition = new Vector3(0, 100, 0);
