@@ -54,7 +54,7 @@ public class SpawnBalls : MonoBehaviour
 
     [HideInInspector]
     public int index = -1;
-    private float isVolume = 1f;
+    private float volume = 1f;
     private float volumeIsShowPopup = 0;
     private float countTime;
     private bool checkProgress;
@@ -132,15 +132,15 @@ public class SpawnBalls : MonoBehaviour
                     // Progress is saved only for levels below 87. The next level is marked
                     // unlocked only when it has no key yet, so an existing record for it is not
                     // overwritten.
-                    if (GameManager._level < 87)
+                    if (GameManager._level < GameManager.maxLevel)
                     {
                         GameManager.SaveLevel("lv" + GameManager._level, true, true, true);
-                        int a = GameManager._level + 1;
-                        if (!PlayerPrefs.HasKey("lv" + a))
+                        int nextLevel = GameManager._level + 1;
+                        if (!PlayerPrefs.HasKey("lv" + nextLevel))
                         {
-                            GameManager.SaveLevel("lv" + a, true, false, false);
+                            GameManager.SaveLevel("lv" + nextLevel, true, false, false);
                         }
-                        PlayerPrefs.SetString("CurrentLevel", "lv" + a);
+                        PlayerPrefs.SetString("CurrentLevel", "lv" + nextLevel);
                     }
                     countTime = 0;
                     TurnOffDots();
@@ -157,17 +157,17 @@ public class SpawnBalls : MonoBehaviour
         // the volume is 0.5.
         if (isClick == false)
         {
-            isVolume -= Time.deltaTime;
+            volume -= Time.deltaTime;
             foreach (GameObject item in lstAudio)
             {
                 if (SoundsManager.b_musicMute == false)
                 {
-                    item.GetComponent<AudioSource>().volume = isVolume;
+                    item.GetComponent<AudioSource>().volume = volume;
                 }
             }
-            if (isVolume <= 0)
+            if (volume <= 0)
             {
-                isVolume = 0;
+                volume = 0;
             }
             // Resetting this means a popup shown after returning to play fades from 0 and is
             // clamped back to 0.3.
@@ -184,7 +184,7 @@ public class SpawnBalls : MonoBehaviour
                 if (GameManager.instance.isShowPopup == true)
                 {
                     volumeIsShowPopup -= Time.deltaTime;
-                    if (SoundsManager.b_musicMute == false || SoundsManager.b_musicMute == false)
+                    if (SoundsManager.b_musicMute == false)
                     {
                         for (int i = 0; i <= index; i++)
                         {
@@ -198,7 +198,7 @@ public class SpawnBalls : MonoBehaviour
                 }
                 else
                 {
-                    if (SoundsManager.b_musicMute == false || SoundsManager.b_musicMute == false)
+                    if (SoundsManager.b_musicMute == false)
                     {
                         for (int i = 0; i <= index; i++)
                         {
@@ -350,13 +350,13 @@ public class SpawnBalls : MonoBehaviour
             }
         }
     }
-    public void TurnOffGroupItems(bool a)
+    public void TurnOffGroupItems(bool enable)
     {
         if (CheckObjectsActive() == true)
         {
             for (int i = 0; i < GameManager.instance.lstGroupItems.Count; i++)
             {
-                GameManager.instance.lstGroupItems[i].transform.GetChild(0).GetComponent<Button>().enabled = a;
+                GameManager.instance.lstGroupItems[i].transform.GetChild(0).GetComponent<Button>().enabled = enable;
             }
         }
     }
@@ -516,16 +516,13 @@ public class SpawnBalls : MonoBehaviour
             {
                 lstBall.RemoveAt(0);
             }
-            if (index >= 1 || (index == 0))
+            if (index >= 0)
             {
                 lstBall.RemoveAt(index + 1);
                 if (CheckObjectsActive() == true)
                 {
                     checkWin = true;
-                    if (checkWin == true)
-                    {
-                        lstPointSpawn.ForEach(s => { s.SetActive(false); });
-                    }
+                    lstPointSpawn.ForEach(s => { s.SetActive(false); });
                 }
             }
         }
@@ -535,11 +532,7 @@ public class SpawnBalls : MonoBehaviour
     /// </summary>
     private bool CheckObjectsActive()
     {
-        bool a = lstBall.All(obj => { return obj.gameObject.activeInHierarchy; });
-        if (a)
-            return a;
-        else
-            return false;
+        return lstBall.All(obj => obj.gameObject.activeInHierarchy);
     }
     /// <summary>
     /// Returns null when no spawn point is active.
