@@ -145,7 +145,7 @@ public class ShowAds : MonoBehaviour
         
     }
 
-    public void setupIronc()
+    public void setupIronSource()
     {
         IronSource.Agent.setConsent(true);
 
@@ -174,7 +174,7 @@ public class ShowAds : MonoBehaviour
         IronSourceEvents.onRewardedVideoAdEndedEvent += RewardedVideoAdEndedEvent;
         IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
         IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
-        RequestInterstitialIronc();
+        RequestInterstitialIronSource();
 
 
     }
@@ -182,7 +182,7 @@ public class ShowAds : MonoBehaviour
     void Start()
     {
         SetAdmobGoogle();
-        setupIronc();
+        setupIronSource();
     }
     void Update()
     {
@@ -213,7 +213,7 @@ public class ShowAds : MonoBehaviour
         bannerView.LoadAd(request);
     }
 
-    public void RequestInterstitialIronc()
+    public void RequestInterstitialIronSource()
     {
         if (isremoveads)
             return;
@@ -470,10 +470,9 @@ public class ShowAds : MonoBehaviour
         {
             if (isremoveads == true)
                 return;
-            float timeshowad = GlobalVariable.timerad;
             // Example: timerad 30, last attempt at 100. A call at 120 is skipped (20 < 30); a call
             // at 131 goes ahead.
-            if (timecallshowinter >= 0 && Time.time - timecallshowinter < timeshowad)
+            if (timecallshowinter >= 0 && Time.time - timecallshowinter < GlobalVariable.timerad)
                 return;
 
             timecallshowinter = Time.time;
