@@ -255,12 +255,12 @@ public class Ball : MonoBehaviour {
     #region SHADOW
 
     public void NextBall_Actived() {
-        // index2 is clamped so the lookup stays in range. If this ball is not in lstBall, IndexOf
+        // nextIndex is clamped so the lookup stays in range. If this ball is not in lstBall, IndexOf
         // gives -1 and ball 0 is checked.
         var index = SpawnBalls.instance.lstBall.IndexOf(this.gameObject);
-        var index2 = index < SpawnBalls.instance.lstBall.Count - 1 ? index + 1 : index;
+        var nextIndex = index < SpawnBalls.instance.lstBall.Count - 1 ? index + 1 : index;
         if (gameObject != SpawnBalls.instance.lstBall.Last()) {
-            if (SpawnBalls.instance.lstBall[index2].gameObject.activeSelf) {
+            if (SpawnBalls.instance.lstBall[nextIndex].gameObject.activeSelf) {
                 SetImageBall();
                 // A shielded ball whose following ball has become active counts as a successful
                 // shadow and loses its shield.

@@ -119,8 +119,8 @@ public class MissionManager : MonoBehaviour
         }
         // Runs after SetCoinMission so the labels show the stored rewards. Those are 500 on a
         // first launch or the saved per-round values later.
-        SaveCoinMission();
-        saveCountMission();
+        ShowCoinMission();
+        loadCountMission();
     }
 
     public void animuot()
@@ -319,7 +319,7 @@ public class MissionManager : MonoBehaviour
         }
     }
 
-    private void SaveCoinMission()
+    private void ShowCoinMission()
     {
         coinM1.text = PlayerPrefs.GetInt("coinM1").ToString();
         coinM2.text = PlayerPrefs.GetInt("coinM2").ToString();
@@ -349,7 +349,7 @@ public class MissionManager : MonoBehaviour
     /// before any claim button is pressed, or the counters begin at 0 and the saved round is lost
     /// on the first click.
     /// </summary>
-    private void saveCountMission()
+    private void loadCountMission()
     {
         count1 = PlayerPrefs.GetInt("countMission1");
         count2 = PlayerPrefs.GetInt("countMission2");
@@ -429,7 +429,7 @@ public class MissionManager : MonoBehaviour
         M1.text = Num.numCompleteMission + "/" + Num.sumMission;
         img1.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         // Advances the rotation cursor and wraps it back to 0 once it passes the last index. With
@@ -488,7 +488,7 @@ public class MissionManager : MonoBehaviour
         M2.text = Num.numCompleteMission + "/" + Num.sumMission;
         img2.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);
@@ -539,7 +539,7 @@ public class MissionManager : MonoBehaviour
         M3.text = Num.numCompleteMission + "/" + Num.sumMission;
         img3.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);
@@ -591,7 +591,7 @@ public class MissionManager : MonoBehaviour
         M4.text = Num.numCompleteMission + "/" + Num.sumMission;
         img4.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);
@@ -640,7 +640,7 @@ public class MissionManager : MonoBehaviour
         M5.text = Num.numCompleteMission + "/" + Num.sumMission;
         img5.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);
@@ -689,7 +689,7 @@ public class MissionManager : MonoBehaviour
         M6.text = Num.numCompleteMission + "/" + Num.sumMission;
         img6.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);
@@ -738,7 +738,7 @@ public class MissionManager : MonoBehaviour
         M7.text = Num.numCompleteMission + "/" + Num.sumMission;
         img7.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);
@@ -787,7 +787,7 @@ public class MissionManager : MonoBehaviour
         M8.text = Num.numCompleteMission + "/" + Num.sumMission;
         img8.fillAmount = (Num.numCompleteMission / Num.sumMission);
 
-        SaveCoinMission();
+        ShowCoinMission();
 
 
         PlayerPrefs.SetInt("numCount", PlayerPrefs.GetInt("numCount") + 1);

@@ -25,10 +25,7 @@ public class Music : MonoBehaviour {
 			}
 			else
 			{	
-				if (GameMenu.instance.isShowPopup)
-					GetComponent<AudioSource>().volume = GameMenu.instance.volumeMusic;
-				else
-					GetComponent<AudioSource>().volume = GameMenu.instance.volumeMusic;
+				GetComponent<AudioSource>().volume = GameMenu.instance.volumeMusic;
 			}
 		}
 	}

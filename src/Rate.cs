@@ -9,8 +9,6 @@ public class Rate : MonoBehaviour
     public Sprite grayStar;
     public List<GameObject> lstStars = new List<GameObject>();
     public GameObject _Scale;
-    
-    float d;
 
     public  SpineAnimController AnimRate;
     int numStars;
@@ -42,8 +40,7 @@ public class Rate : MonoBehaviour
         {
             lstStars[i].GetComponent<Image>().sprite = goldStar;
         }
-        d = num / 5f;
-        _Scale.GetComponent<Image>().fillAmount = d;
+        _Scale.GetComponent<Image>().fillAmount = num / 5f;
         numStars = num;
     }
     

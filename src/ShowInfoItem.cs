@@ -83,7 +83,7 @@ public class ShowInfoItem : MonoBehaviour
         {
             // Reads the new count from the label, so this relies on ShowInfo having run; the label
             // shows "+" only when the count is 0, which this branch excludes.
-            PlayerPrefs.SetInt("sumSkipLV", int.Parse(txtSkipLV.text.ToString()) - 1);
+            PlayerPrefs.SetInt("sumSkipLV", int.Parse(txtSkipLV.text) - 1);
             txtHint.transform.parent.GetComponent<Button>().enabled = true;
         }
         ShowInfo();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using System.Threading;
 /// <summary>
 /// Gift countdown of 600 s, shown as hh:mm:ss. It is saved on pause, focus loss, disable and quit,
 /// and reloaded on the reverse events.
@@ -105,7 +104,6 @@ public class Timer : MonoBehaviour
             DateTime other = DateTime.Parse(PlayerPrefs.GetString(TIME_PAUSE));
             double difference = (now - other).TotalSeconds;
 
-            timer = (float)difference;
             timer = PlayerPrefs.GetFloat("timer") - (float)difference;
         }
     }
