@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The game scene's jobs G1..G14 (JOBS.md), then the game-side rules of issue 7.</summary>
+/// <summary>The game scene's jobs G1..G14, then the game-side rules they rest on.</summary>
 public class GameTests
 {
     // ---- helpers ----

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Playables;
 using Xunit;
 
-/// <summary>The game's own components on small object graphs built here (issue 3), and the shared jobs C1, C2, C4.</summary>
+/// <summary>The game's own components on small object graphs built here, and the shared jobs C1, C2, C4.</summary>
 public class PartsTests
 {
     static T New<T>(string name, GameObject parent = null) where T : Component
