@@ -36,12 +36,12 @@ public class TutorialManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        StartCoroutine(StartDeley());
+        StartCoroutine(StartDelay());
     }
     /// <summary>
     /// The setup runs 0.1 s after Start, so SpawnBalls and GameManager are read only then.
     /// </summary>
-    IEnumerator StartDeley()
+    IEnumerator StartDelay()
     {
         yield return new WaitForSeconds(0.1f);
         // A value of 1 means the first tutorial is pending; quitting changes it to 2.
@@ -262,13 +262,13 @@ public class TutorialManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Turns off the button on child 0 of every group item except index t.
+    /// Turns off the button on child 0 of every group item except the one at index.
     /// </summary>
-    private void GroupItem(int t)
+    private void GroupItem(int index)
     {
         for (int i = 0; i < GameManager.instance.lstGroupItems.Count; i++)
         {
-            if (i != t)
+            if (i != index)
             {
                 GameManager.instance.lstGroupItems[i].transform.GetChild(0).GetComponent<Button>().enabled = false;
             }
